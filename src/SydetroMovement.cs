@@ -99,7 +99,7 @@ public class SydetroMovement : MonoBehaviour
             animator.runtimeAnimatorController = Resources.Load("SydetroV3Animator_Plain") as RuntimeAnimatorController;
             Rod.SetActive(false);
         }
-        else if (SydetroAbilities.PropHolder == SydetroAbility.PropType.OnlyStick)
+        else if (SydetroAbilities.PropHolder == SydetroAbility.PropType.WithStick)
         {
             animator.runtimeAnimatorController = Resources.Load("SydetroV3Animator_Stick") as RuntimeAnimatorController;
             Rod.SetActive(false);
@@ -131,7 +131,7 @@ public class SydetroMovement : MonoBehaviour
 
     public void OnUnfoldStart()
     {
-        if (SydetroAbilities.PropHolder == SydetroAbility.PropType.OnlyStick)
+        if (SydetroAbilities.PropHolder == SydetroAbility.PropType.WithStick)
         {
             Stick.SetActive(true);
 

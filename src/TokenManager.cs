@@ -56,6 +56,19 @@ public class TokenManager : MonoBehaviour
 
     public void CheckForAchievement()
     {
+        int CollectObjCnt = CountCollectedObjects();
+        // Achievements are checked only at counts 30 to 34 or at 70 and above.
+        if (CollectObjCnt == 30 || CollectObjCnt == 31 || CollectObjCnt == 32 || CollectObjCnt == 33 || CollectObjCnt == 34 || CollectObjCnt >= 70)
+        {
+            AchievementManager.Instance.CheckForAchievemnts();
+        }
+    }
+
+    /// <summary>
+    /// Hidden objects collected in all levels, as the achievements count them.
+    /// </summary>
+    public int CountCollectedObjects()
+    {
         int CollectObjCnt = 0;
         //counting all objs
         for (int i = 1; i < 29; i++)
@@ -68,10 +81,6 @@ public class TokenManager : MonoBehaviour
                 }
             }
         }
-        // Achievements are checked only at counts 30 to 34 or at 70 and above.
-        if (CollectObjCnt == 30 || CollectObjCnt == 31 || CollectObjCnt == 32 || CollectObjCnt == 33 || CollectObjCnt == 34 || CollectObjCnt >= 70)
-        {
-            AchievementManager.Instance.CheckForAchievemnts();
-        }
+        return CollectObjCnt;
     }
 }
