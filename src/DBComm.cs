@@ -17,7 +17,7 @@ public class DBComm : MonoBehaviour
     public InputField Mobile;
     public GameObject UserInfoPanel;
     public GameObject QuestionsPanel;
-    string PostJsonUrl_Profile = "http://www.trivia-server.example/user01/Post_ProfileData.php";
+    public string PostJsonUrl_Profile = "http://www.trivia-server.example/user01/Post_ProfileData.php";
     public string message = string.Empty;
     void Awake()
     {

@@ -1,0 +1,320 @@
+// Builds a level scene in code: a grid of nodes, the characters, guards, props and the level's
+// UI, joined as the game's level scenes join them. FirstLevel is the example's "_Level00"; the
+// tests build other levels from the same pieces. Grid node (i, j) stands at x = -2i, z = 2j, so an
+// UpRight swipe (Vector3.left) goes one node along i and a DownRight swipe (Vector3.forward) one
+// node along j.
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using static Scenes;
+
+public class LevelBuilder
+{
+    public static int TapRaycastLayer => LayerMask.NameToLayer("TapRaycast");
+    public static int TriggerLayer => LayerMask.NameToLayer("Triggers");
+
+    public readonly Dictionary<(int, int), GameObject> Nodes = new Dictionary<(int, int), GameObject>();
+    public Camera Camera;
+    public GamePlayUIManager UiManager;
+    public UIHintMgr Hints;
+    public EnemyMovInterface Enemies;
+    public SydetroMovement Sydetro;
+    public YamiMovement Yami;
+    public readonly List<DynamicEnemy> Guards = new List<DynamicEnemy>();
+    public readonly List<VisionGaurdAI> VisionGuards = new List<VisionGaurdAI>();
+    public LC_Detector Exit;
+
+    /// <summary>The example's first level: a row of four nodes to the exit, a guard patrolling a
+    /// second row and a hidden coin.</summary>
+    public void FirstLevel()
+    {
+        Base(new Vector3(6, 9, 6), 1);
+        for (int i = 0; i < 4; i++)
+            Node(i, 0);
+        Node(1, 1);
+        Node(2, 1);
+        AddSydetro(Nodes[(0, 0)]);
+        AddGuard(true, Nodes[(2, 1)], Nodes[(1, 1)]);
+        AddExit(Nodes[(3, 0)]);
+        AddCoin(new Vector3(-3, 0.5f, -2), 0);
+        AddHint(new[] { Swipe.UpRight, Swipe.UpRight, Swipe.UpRight }, Nodes[(0, 0)], Nodes[(1, 0)], Nodes[(2, 0)], Nodes[(3, 0)]);
+        Finish();
+    }
+
+    public GameObject Node(int i, int j)
+    {
+        GameObject node = Obj("Node_" + i + "_" + j, null, new Vector3(-2 * i, 0, 2 * j));
+        node.tag = "Node";
+        node.layer = TapRaycastLayer;
+        node.AddComponent<BoxCollider>().size = new Vector3(1.8f, 0.2f, 1.8f);
+        node.AddComponent<NodeClicker>();
+        Nodes[(i, j)] = node;
+        return node;
+    }
+
+    /// <summary>A character's body: a solid box above its node, moved by a kinematic Rigidbody.</summary>
+    static void Body(GameObject go, string tag)
+    {
+        go.tag = tag;
+        BoxCollider body = go.AddComponent<BoxCollider>();
+        body.center = new Vector3(0, 1.2f, 0);
+        body.size = new Vector3(0.8f, 1.4f, 0.8f);
+        go.AddComponent<Rigidbody>().isKinematic = true;
+    }
+
+    static GameObject Trigger(string name, Transform parent, Vector3 size)
+    {
+        GameObject go = Obj(name, parent);
+        go.layer = TriggerLayer;
+        BoxCollider box = go.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.center = new Vector3(0, size.y / 2, 0);
+        box.size = size;
+        return go;
+    }
+
+    /// <summary>Camera, swipes, the level's UI with its hint panel, and the enemy registry.</summary>
+    public void Base(Vector3 cameraPosition, int levelTokens)
+    {
+        Camera = MainCamera(cameraPosition + new Vector3(0, 4, 0), new Vector3(-3, 0, 0));
+        Camera.gameObject.AddComponent<TapRaycast>();
+        Obj("SwipeManager").AddComponent<SwipeManager>();
+        Enemies = Obj("EnemyMovInterface").AddComponent<EnemyMovInterface>();
+
+        GameObject ui = Ui("GameUI");
+        GamePlayUIManager m = ui.AddComponent<GamePlayUIManager>();
+        ui.AddComponent<Animator>();
+        UiManager = m;
+        GameObject panel = Ui("GamePlayPanel", ui.transform);
+        m.GamePlayPanel = panel;
+        Btn("Pause", panel.transform, m.PausePopup);
+        m.Settings_GP = Btn("Settings", panel.transform, () => m.ShowSettings(m.Settings_GP)).gameObject;
+        Picture("Gear", m.Settings_GP.transform);
+        m.Retry_GP = Btn("Retry_GP", panel.transform, m.Reload, false).gameObject;
+        m.LvlSelctn_GP = Btn("LvlSelctn_GP", panel.transform, m.GoToLvlSelection, false).gameObject;
+        m.Sound_GP = TwoImages(Btn("Sound_GP", panel.transform, m.ToggleSound, false).gameObject);
+        m.Sound_On = new Sprite { name = "Sound_On" };
+        m.Sound_Off = new Sprite { name = "Sound_Off" };
+        m.UseHints_GP = TwoImages(Ui("UseHints_GP", panel.transform));
+        Toggle marble = Ui("UseMarbles_GP", panel.transform, false).AddComponent<Toggle>();
+        marble.onValueChanged.AddListener(m.Marble);
+        Picture("Marble", marble.transform);
+        m.UseMarbles_GP = marble.gameObject;
+        m.CharacterSwitch_GP = Ui("CharacterSwitch_GP", panel.transform);
+        Btn("SydetroButton", m.CharacterSwitch_GP.transform, m.Sydetro);
+        Btn("YamiButton", m.CharacterSwitch_GP.transform, m.Yami);
+        m.TokensCount_GP = Btn("HiddenCoins", panel.transform, () => m.OpenHiddenCoinsText(true)).gameObject;
+        m.TokenCounter = Label("TokenCounter", m.TokensCount_GP.transform);
+        m.EnergyBar = EnergyBar(panel.transform);
+        m.EmptyEnerBar = Color.grey;
+        m.FullEnerBar = Color.green;
+
+        m.ObjectivePopup = Ui("ObjectivePopup", ui.transform);
+        m.ObjectivePopup.transform.position = new Vector3(0, -1500, 0);
+        GameObject frame = Ui("Frame", m.ObjectivePopup.transform);
+        Picture("Portrait", frame.transform);
+        Label("Title", frame.transform);
+        Label("Text", frame.transform);
+        Btn("CloseObjective", m.ObjectivePopup.transform, m.HideObjective);
+        m.SydetroObjective = Ui("SydetroObjective", ui.transform);
+        Picture("Portrait", m.SydetroObjective.transform);
+        m.YamiObjective = Ui("YamiObjective", ui.transform);
+        m.Yami_Spr = new Sprite { name = "Yami" };
+
+        m.PausePopUp = Ui("PausePopUp", ui.transform, false);
+        Btn("Resume", m.PausePopUp.transform, m.PausePopup);
+        Btn("Home", m.PausePopUp.transform, m.Home);
+        Btn("Retry", m.PausePopUp.transform, m.Retry);
+        m.GamneOverPopUp = Ui("GameOverPopUp", ui.transform, false);
+        m.LvlFailPanel = Ui("LvlFailPanel", ui.transform, false);
+        m.LvlCmpltePanel = Ui("LvlCmpltePanel", ui.transform, false);
+        Btn("NextLevel", m.LvlCmpltePanel.transform, m.LoadNextLevel);
+        m.HiddenCoinText = Ui("HiddenCoinText", ui.transform);
+        m.HiddenCoinText.transform.localScale = new Vector3(0, 1, 1);
+        Label("Text", Ui("Frame", m.HiddenCoinText.transform).transform);
+        m.LevelTokensCount = new int[30];
+        for (int i = 0; i < 30; i++)
+            m.LevelTokensCount[i] = levelTokens;
+
+        UIHintMgr h = ui.AddComponent<UIHintMgr>();
+        Hints = h;
+        h.UI_Hint = Btn("UseHints", panel.transform, h.HintClick).gameObject;
+        h.TotHintCnt = Label("HintCount", h.UI_Hint.transform);
+        h.UISwitch = Ui("UISwitch", ui.transform, false);
+        h.UI_NA = Ui("HintNotAvailable", ui.transform, false);
+        h.BuyToken_Text = Label("BuyTokenText", h.UI_NA.transform);
+        h.TotalTokenCnt = Label("TotalTokens", h.UI_NA.transform);
+        Btn("UseTokens", h.UI_NA.transform, h.UseTokens);
+        Btn("BuyTokens", h.UI_NA.transform, h.BuyTokens);
+        Btn("CloseHintNotAvailable", h.UI_NA.transform, () => h.TurnOffHintNA_UI(false));
+    }
+
+    /// <summary>The hint of this level: the swipes to make, and the nodes they go through.</summary>
+    public HintGeneration AddHint(Swipe[] swipes, params GameObject[] path)
+    {
+        GameObject manager = Obj("HintManager");
+        manager.SetActive(false);
+        HintGeneration hint = manager.AddComponent<HintGeneration>();
+        Hints.HintManager = manager;
+        hint.HintObject = Obj("HintArrows", manager.transform);
+        hint.HintDir = swipes;
+        hint.TotalMove = swipes.Length;
+        hint.MovedDirection = new Swipe[swipes.Length + 1];
+        hint.AllDirections = new[] { Swipe.Up, Swipe.Down, Swipe.Left, Swipe.Right, Swipe.UpLeft, Swipe.UpRight, Swipe.DownLeft, Swipe.DownRight };
+        hint.ArrowRot = new float[hint.AllDirections.Length];
+        hint.ArrowImg = Picture("Arrow", hint.HintObject.transform);
+        hint.ArrowSprite = new GameObject[swipes.Length + 1];
+        for (int i = 0; i <= swipes.Length; i++)
+        {
+            hint.ArrowSprite[i] = Obj("Arrow" + i, hint.HintObject.transform);
+            hint.ArrowSprite[i].SetActive(false);
+        }
+        // The ready node runs one ahead of the step, so the path gets one more entry.
+        var taps = new List<NodeClicker>();
+        foreach (GameObject node in path)
+            taps.Add(node.GetComponent<NodeClicker>());
+        taps.Add(taps[taps.Count - 1]);
+        hint.TapNodes = taps.ToArray();
+        return hint;
+    }
+
+    static Animator Animated(GameObject go)
+    {
+        Animator a = go.AddComponent<Animator>();
+        a.AddClip("InvalidMove", 0.5f);
+        return a;
+    }
+
+    public SydetroMovement AddSydetro(GameObject node)
+    {
+        GameObject go = Obj("Sydetro", null, node.transform.position);
+        Body(go, "Sydetro");
+        go.transform.eulerAngles = new Vector3(0, 270, 0);
+        SydetroMovement s = go.AddComponent<SydetroMovement>();
+        go.AddComponent<NodeSelector>();
+        Sydetro = s;
+        s.animator = Animated(go);
+        // The clips' animation events, as the character's controller sends them.
+        s.animator.AddClip("AttackPunch", 1f, "Idle", new AnimationEvent(1f, "SendCallBack"));
+        s.animator.AddClip("ColliResponse", 1f);
+        s.animator.AddClip("InvalidRodAttack", 0.8f, "Idle", new AnimationEvent(0.8f, "OnInvalidAttackFinish"));
+        s.animator.AddClip("InvalidAttack", 0.8f, "Idle", new AnimationEvent(0.8f, "OnInvalidAttackFinish"));
+        s.animator.AddClip("ThrowMarble", 0.8f, "Idle", new AnimationEvent(0.8f, "OnMarbleThrowAnimFinish"));
+        s.animator.AddClip("PunchDeath", 1.2f, "Dead", new AnimationEvent(1f, "PunchDeathAnim"));
+        s.animator.AddClip("StaticColliResp", 1.2f, "Dead", new AnimationEvent(1f, "ShowLevelFailAfterColl"));
+        s.animator.AddClip("HandsUp", 1.2f, "Dead", new AnimationEvent(1f, "ShowLevelFailAfterColl"));
+        s.animator.AddClip("WalkToRunnerAndDie", 1.2f, "Dead", new AnimationEvent(1f, "WalkToRunnerDeathAnim"));
+        s.animator.AddClip("Lever", 1f);
+        s.animator.AddClip("Switch", 1f);
+        s.animator.AddClip("StumbleIdle", 0.5f);
+        s.MainCamera = Camera.gameObject;
+        s.EnemyDetectorOrigin = Obj("EnemyDetectorOrigin", go.transform, new Vector3(0, 1.2f, 0));
+        s.HeadPoint = Obj("HeadPoint", go.transform, new Vector3(0, 2, 0));
+        s.Player_Highlight = Obj("Highlight", go.transform);
+        s.HighLightParticle = Obj("HighLightParticle", go.transform);
+        s.Stick = Obj("Stick", go.transform);
+        s.Rod = Obj("Rod", go.transform);
+        s.MarblePositionParticle = Obj("MarblePosition");
+        s.MarblePositionParticle.SetActive(false);
+        s.MarbleParticles = new GameObject[4];
+        for (int i = 0; i < 4; i++)
+        {
+            s.MarbleParticles[i] = Obj("MarbleParticle" + i);
+            s.MarbleParticles[i].SetActive(false);
+        }
+        s.SydetroAbilities = new SydetroAbility { PropHolder = SydetroAbility.PropType.WithStick };
+        s.CharSpeed = 4;
+        s.CamSpeed = 2;
+        s.CamMovVal = new Vector3(2, 0, 2);
+        s.CamInitPos = Camera.transform.position - new Vector3(0, 4, 0);
+        s.CamAnimTime = 1;
+        s.CamAnimDelay = 0.5f;
+        s.CamEaseType = iTween.EaseType.linear;
+        return s;
+    }
+
+    public YamiMovement AddYami(GameObject node)
+    {
+        GameObject go = Obj("Yami", null, node.transform.position);
+        Body(go, "Yami");
+        go.transform.eulerAngles = new Vector3(0, 270, 0);
+        YamiMovement y = go.AddComponent<YamiMovement>();
+        go.AddComponent<NodeSelector>();
+        Yami = y;
+        y.animator = Animated(go);
+        y.animator.AddClip("StaticColliResp", 1.2f, "Dead", new AnimationEvent(1f, "ShowLevelFailAfterColl"));
+        y.MainCamera = Camera.gameObject;
+        y.EnemyDetectorOrigin = Obj("EnemyDetectorOrigin", go.transform, new Vector3(0, 1.2f, 0));
+        y.Player_Highlight = Obj("Highlight", go.transform);
+        y.TouchParticle = Obj("TouchParticle", go.transform);
+        y.RayCaster = Obj("RayCaster", go.transform);
+        y.CharSpeed = 4;
+        y.CamMovVal = new Vector3(2, 0, 2);
+        y.CamInitPos = Camera.transform.position - new Vector3(0, 4, 0);
+        y.CamAnimTime = 1;
+        y.CamAnimDelay = 0.5f;
+        y.CamInitMove = iTween.EaseType.linear;
+        return y;
+    }
+
+    /// <summary>Both characters with the switch between them; Sydetro starts in control.</summary>
+    public PlayerSwitch AddSwitch()
+    {
+        GameObject go = Obj("PlayerSwitch");
+        PlayerSwitch p = go.AddComponent<PlayerSwitch>();
+        p.sydetro = Sydetro.gameObject;
+        p.yami = Yami.gameObject;
+        p.IsSydetroOn = true;
+        p.IsYamiOn = true;
+        p.Character = Picture("Character", UiManager.transform);
+        p.Sydetro_Spr = new Sprite { name = "Sydetro" };
+        p.Yami_Spr = new Sprite { name = "Yami" };
+        Yami.enabled = false;
+        return p;
+    }
+
+    /// <summary>A guard patrolling its waypoints; it catches a character it sees in front.</summary>
+    public DynamicEnemy AddGuard(bool canAttack, params GameObject[] waypoints)
+    {
+        GameObject go = Obj("Guard" + Guards.Count, null, waypoints[0].transform.position);
+        Body(go, "NPC");
+        DynamicEnemy d = go.AddComponent<DynamicEnemy>();
+        go.AddComponent<DEIdentifier>().DE = d;
+        Guards.Add(d);
+        d.WayPoints = waypoints;
+        d.Abilities = new EnemyAbilities { CanAttack = canAttack, IsDistractable = true };
+        d.CharAnimator = Animated(go);
+        d.Speed = 3;
+        d.Sydetro = Sydetro != null ? Sydetro.gameObject : null;
+        d.Yami = Yami != null ? Yami.gameObject : null;
+        d.PlayerDetectOrigin = Obj("PlayerDetectOrigin", go.transform, new Vector3(0, 1.2f, 0));
+        Obj("OppoCatcher", d.PlayerDetectOrigin.transform);
+        go.transform.LookAt(waypoints[1 % waypoints.Length].transform.position);
+        return d;
+    }
+
+    public LC_Detector AddExit(GameObject node)
+    {
+        GameObject exit = Trigger("Exit", node.transform, new Vector3(1.8f, 2, 1.8f));
+        Exit = exit.AddComponent<LC_Detector>();
+        return Exit;
+    }
+
+    public HiddenObj AddCoin(Vector3 position, int number)
+    {
+        GameObject coin = Obj("HiddenCoin" + number, null, position);
+        coin.AddComponent<MeshRenderer>();
+        coin.AddComponent<BoxCollider>().size = new Vector3(0.6f, 0.6f, 0.6f);
+        HiddenObj h = coin.AddComponent<HiddenObj>();
+        h.ObjNo = number;
+        h.TokenParticle = Obj("TokenParticle", coin.transform);
+        return h;
+    }
+
+    /// <summary>Hands the enemies to the registry once the level's pieces are in.</summary>
+    public void Finish()
+    {
+        Enemies.DEs = Guards.ToArray();
+        Enemies.VGs = VisionGuards.ToArray();
+    }
+}
