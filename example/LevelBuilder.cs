@@ -311,6 +311,48 @@ public class LevelBuilder
         return h;
     }
 
+    /// <summary>
+    /// A road crossing the grid: a car group (CarMove, stopped by CarStop) whose car waits on the
+    /// crossing (Crosser) and drives to the road's end (CollisionCheck), and the switch that stops
+    /// it; the switch's opening clip makes it tappable.
+    /// </summary>
+    public CarMove AddTraffic(Vector3 carStart, Vector3 roadEnd, Vector3 switchPosition, float sydetroAngle)
+    {
+        GameObject group = Obj("Cars");
+        CarMove cars = group.AddComponent<CarMove>();
+        CarStop stop = group.AddComponent<CarStop>();
+        stop.CarsGroup = cars;
+        Trigger("Crossing", Obj("CrossingStart", null, carStart).transform, new Vector3(2, 2, 2)).AddComponent<Crosser>();
+        CollisionCheck check = Trigger("RoadEnd", Obj("RoadEndPoint", null, roadEnd).transform, new Vector3(2, 2, 2)).AddComponent<CollisionCheck>();
+        check.CarsGroup = cars;
+        check.startpoint = Obj("CarStart", null, carStart).transform;
+
+        GameObject car = Obj("Car", group.transform, carStart);
+        car.tag = "Car";
+        BoxCollider body = car.AddComponent<BoxCollider>();
+        body.isTrigger = true;
+        body.center = new Vector3(0, 0.6f, 0);
+        body.size = new Vector3(1, 1, 2);
+        car.AddComponent<Rigidbody>().isKinematic = true;
+        DirectMove move = car.AddComponent<DirectMove>();
+        move.carspeed = 4;
+        move.DirectTarget = check.gameObject;
+        move.CarsGroup = cars;
+        Obj("Wheel", car.transform).AddComponent<CarWheelRotate>().rotateamount = 60;
+
+        GameObject switchObj = Obj("Switch", null, switchPosition);
+        switchObj.AddComponent<BoxCollider>();
+        SwitchDown down = switchObj.AddComponent<SwitchDown>();
+        down.cs = stop;
+        down.SydetroAngle = sydetroAngle;
+        down.SignalLevel = true;
+        down.SwitchParticle = Obj("SwitchParticle", switchObj.transform);
+        down.GreenLight = Obj("GreenLight", switchObj.transform);
+        down.RedLight = Obj("RedLight", switchObj.transform);
+        switchObj.AddComponent<Animator>().AddClip("Idle", 0.5f, "Ready", new AnimationEvent(0.5f, "EnableCollider"));
+        return cars;
+    }
+
     /// <summary>Hands the enemies to the registry once the level's pieces are in.</summary>
     public void Finish()
     {

@@ -79,4 +79,8 @@ public abstract class GameTest : IDisposable
     protected static void TapOn(GameObject target) => Host.Tap(Camera.main.WorldToScreenPoint(target.transform.position));
 
     protected static void NoErrors() => Assert.Empty(Host.Errors);
+
+    /// <summary>A move ends within 0.1 of the node, as the characters' arrival test has it.</summary>
+    protected static void AssertOn(GameObject node, Component who) =>
+        Assert.True(Vector3.Distance(node.transform.position, who.transform.position) < 0.1f, who.name + " at " + who.transform.position + ", not on " + node.name);
 }

@@ -58,12 +58,16 @@ namespace UnityEngine
 
         /// <summary>
         /// Host side: the clip played in a state, how long it lasts, the state it leads to, and
-        /// the animation events on it. A state without a clip holds until the next trigger.
+        /// the animation events on it. A state without a clip holds until the next trigger. The
+        /// controller starts in "Idle".
         /// </summary>
         public void AddClip(string stateName, float length, string nextState = "Idle", params AnimationEvent[] events)
         {
             Array.Sort(events, (a, b) => a.time.CompareTo(b.time));
             clips[stateName] = new Clip { length = length, next = nextState, events = events };
+            // The state the controller starts in plays its clip from the start.
+            if (stateName == state && current == null && stateTime == 0f)
+                Enter(stateName);
         }
 
         public void SetTrigger(string name)
