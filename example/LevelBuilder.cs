@@ -23,6 +23,8 @@ public class LevelBuilder
     public readonly List<DynamicEnemy> Guards = new List<DynamicEnemy>();
     public readonly List<VisionGaurdAI> VisionGuards = new List<VisionGaurdAI>();
     public LC_Detector Exit;
+    public readonly List<Lever> Levers = new List<Lever>();
+    LeverManager leverManager;
 
     /// <summary>The example's first level: a row of four nodes to the exit, a guard patrolling a
     /// second row and a hidden coin.</summary>
@@ -353,10 +355,65 @@ public class LevelBuilder
         return cars;
     }
 
+    /// <summary>A crumbling tile over a node: child 0 of its BreakTile object holds the trigger.</summary>
+    public BreakTileNew AddCrumblingTile(GameObject node, bool shown = true)
+    {
+        GameObject tile = Obj("BreakTile", node.transform);
+        tile.SetActive(shown);
+        return Trigger("Crumble", tile.transform, new Vector3(1.8f, 2, 1.8f)).AddComponent<BreakTileNew>();
+    }
+
+    /// <summary>A lever (tapped through LeverRayCaster) whose pull drops the tile over a node.</summary>
+    public Lever AddLever(Vector3 position, GameObject node, float sydetroAngle)
+    {
+        if (Levers.Count == 0)
+        {
+            Camera.gameObject.AddComponent<LeverRayCaster>();
+            leverManager = Obj("LeverManager").AddComponent<LeverManager>();
+        }
+        GameObject go = Obj("Lever" + Levers.Count, null, position);
+        go.layer = LayerMask.NameToLayer("Lever");
+        go.tag = "Respawn";
+        BoxCollider handle = go.AddComponent<BoxCollider>();
+        handle.center = new Vector3(0, 0.75f, 0);
+        handle.size = new Vector3(0.6f, 1.5f, 0.6f);
+        Lever lever = go.AddComponent<Lever>();
+        lever.LeverAnimator = go.AddComponent<Animator>();
+        lever.LeverIdentifier = Obj("LeverIdentifier", go.transform);
+        lever.ForNormalTile = Obj("NormalTile", node.transform);
+        lever.BreakTile = AddCrumblingTile(node, false).transform.parent.gameObject;
+        lever.SydetroAngleToLever = sydetroAngle;
+        Levers.Add(lever);
+        return lever;
+    }
+
+    /// <summary>The pistol boss on its waypoints; it steps on each of Sydetro's moves.</summary>
+    public PistolBossAI AddPistolBoss(params GameObject[] waypoints)
+    {
+        GameObject go = Obj("PistolBoss", null, waypoints[0].transform.position);
+        Body(go, "PistolBoss");
+        PistolBossAI boss = go.AddComponent<PistolBossAI>();
+        boss.VisionLine = go.AddComponent<LineRenderer>();
+        boss.WayPoints = waypoints;
+        boss.PistolBossAnimator = Animated(go);
+        boss.PlayerDetectionOrigin = Obj("PlayerDetectionOrigin", go.transform, new Vector3(0, 0.8f, 0));
+        boss.RaycastOrigin = Obj("RaycastOrigin", go.transform, new Vector3(0, 0.8f, 0));
+        boss.Sydetro = Sydetro.gameObject;
+        boss.FireParticle = Obj("FireParticle", go.transform);
+        boss.bullet = Obj("Bullet", go.transform);
+        boss.VisionLinePar = new[] { Obj("VisionParticle0").AddComponent<ParticleSystem>(), Obj("VisionParticle1").AddComponent<ParticleSystem>() };
+        boss.Speed = 3;
+        boss.LineSpeed = 5;
+        Enemies.PistolBoss = boss;
+        return boss;
+    }
+
     /// <summary>Hands the enemies to the registry once the level's pieces are in.</summary>
     public void Finish()
     {
         Enemies.DEs = Guards.ToArray();
         Enemies.VGs = VisionGuards.ToArray();
+        if (Levers.Count > 0)
+            leverManager.Levers = Levers.ToArray();
     }
 }
