@@ -38,11 +38,11 @@ public class HiddenObj : MonoBehaviour
 	}
     void OnMouseDown()
     {
+        PlayerPrefs.SetInt(PlayerPrefStr, 1);
         if (TokenManager.Instance != null)
         {
             TokenManager.Instance.AddTokens(1);
         }
-        PlayerPrefs.SetInt(PlayerPrefStr, 1);
         // The renderer and collider are turned off at once so the token can't be clicked twice.
         // The object is destroyed after 2 s so the effect can play.
         gameObject.GetComponent<MeshRenderer>().enabled = false;

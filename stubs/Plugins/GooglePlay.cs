@@ -106,6 +106,8 @@ public class GPAchievement
 public class GooglePlayManager : SA.Common.Pattern.Singleton<GooglePlayManager>
 {
     public int AchievementsUIShownCount;
+    // Every unlock the service took, in order.
+    public readonly List<string> Unlocks = new List<string>();
 
     private readonly Dictionary<string, GPAchievement> _achievements = new Dictionary<string, GPAchievement>();
 
@@ -124,6 +126,7 @@ public class GooglePlayManager : SA.Common.Pattern.Singleton<GooglePlayManager>
         if (Connected("UnlockAchievement"))
         {
             GetOrAdd(id).State = GPAchievementState.STATE_UNLOCKED;
+            Unlocks.Add(id);
         }
     }
 
