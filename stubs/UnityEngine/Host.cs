@@ -290,10 +290,35 @@ namespace UnityEngine
                 return rt;
             }
             var c = (Component)Activator.CreateInstance(type, true);
+            if (c is MonoBehaviour)
+                InitSerializedFields(c);
             Attach(go, c);
             if (!loading && !go.isAsset && go.activeInHierarchy)
                 Awaken(c);
             return c;
+        }
+
+        /// <summary>
+        /// The engine's serializer leaves no serialized field null: strings start empty, arrays
+        /// and lists empty, and fields of [Serializable] classes hold a new instance.
+        /// </summary>
+        static void InitSerializedFields(Component c)
+        {
+            for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if ((!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.IsInitOnly || f.IsNotSerialized || f.GetValue(c) != null)
+                        continue;
+                    Type ft = f.FieldType;
+                    if (ft == typeof(string))
+                        f.SetValue(c, "");
+                    else if (ft.IsArray && ft.GetArrayRank() == 1)
+                        f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+                        f.SetValue(c, Activator.CreateInstance(ft));
+                    else if (ft.IsClass && !ft.IsAbstract && ft.IsSerializable && ft.Assembly != typeof(object).Assembly && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+                        f.SetValue(c, Activator.CreateInstance(ft));
+                }
         }
 
         static bool Live(Component c) => !c.destroyed && c.enableNotified;
