@@ -171,9 +171,10 @@ public static class Scenes
         PanelBtn("ResetAchievements", menu.ClearAllAchievements);
         menu.Cart_Menu = PanelBtn("Cart", () => menu.ShowOutOfTokensPanel(true)).gameObject;
         menu.Share_Menu = PanelBtn("Share", () => menu.ShowShare(menu.Share_Menu)).gameObject;
-        menu.Fb_Menu = PanelBtn("Facebook", () => menu.OpenShareLinks("https://www.facebook.com/")).gameObject;
+        // The share tray's buttons start hidden; opening shows them one after another.
+        menu.Fb_Menu = PanelBtn("Facebook", () => menu.OpenShareLinks("https://www.facebook.com/"), false).gameObject;
         menu.Youtube_Menu = PanelBtn("Youtube", () => menu.OpenShareLinks("https://www.youtube.com/"), false).gameObject;
-        menu.Twitter_Menu = PanelBtn("Twitter", () => menu.OpenShareLinks("https://twitter.com/")).gameObject;
+        menu.Twitter_Menu = PanelBtn("Twitter", () => menu.OpenShareLinks("https://twitter.com/"), false).gameObject;
         menu.Sound_On = new Sprite { name = "Sound_On" };
         menu.Sound_Off = new Sprite { name = "Sound_Off" };
 
