@@ -209,9 +209,10 @@ public class LevelBuilder
         s.animator.AddClip("Lever", 1f);
         s.animator.AddClip("Switch", 1f);
         s.animator.AddClip("StumbleIdle", 0.5f);
+        s.animator.AddClip("Death", 1.2f, "Dead", new AnimationEvent(1f, "ShowLevelFailAfterColl"));
         s.MainCamera = Camera.gameObject;
         s.EnemyDetectorOrigin = Obj("EnemyDetectorOrigin", go.transform, new Vector3(0, 1.2f, 0));
-        s.HeadPoint = Obj("HeadPoint", go.transform, new Vector3(0, 2, 0));
+        s.HeadPoint = Obj("HeadTar", go.transform, new Vector3(0, 2, 0));
         s.Player_Highlight = Obj("Highlight", go.transform);
         s.HighLightParticle = Obj("HighLightParticle", go.transform);
         s.Stick = Obj("Stick", go.transform);
@@ -233,6 +234,26 @@ public class LevelBuilder
         s.CamAnimDelay = 0.5f;
         s.CamEaseType = iTween.EaseType.linear;
         return s;
+    }
+
+    /// <summary>Sydetro walks in from a point to the start node (SydetroEnteringAnimation) while
+    /// the camera moves in; play starts when both are done.</summary>
+    public SydetroEnteringAnimation EnterWalking(Vector3 from)
+    {
+        GameObject start = Sydetro.gameObject;
+        SydetroEnteringAnimation e = start.AddComponent<SydetroEnteringAnimation>();
+        e.TargetObj = Nodes[(0, 0)];
+        e.animator = Sydetro.animator;
+        e.ShouldMove = e.IsMoving = true;
+        e.CharSpeed = 4;
+        e.RotSpeed = 6;
+        e.StartRotAngle = 270;
+        e.CamEndPos = Sydetro.CamInitPos;
+        e.CamEndRot = Camera.transform.eulerAngles;
+        start.transform.position = from;
+        Sydetro.CamInitPos = Vector3.zero;
+        Sydetro.enabled = false;
+        return e;
     }
 
     public YamiMovement AddYami(GameObject node)
@@ -286,6 +307,8 @@ public class LevelBuilder
         d.WayPoints = waypoints;
         d.Abilities = new EnemyAbilities { CanAttack = canAttack, IsDistractable = true };
         d.CharAnimator = Animated(go);
+        Dissolving(go);
+        d.CharAnimator.AddClip("Death", 1f, "Dead", new AnimationEvent(0.1f, "ChangeMaterial"));
         d.Speed = 3;
         d.Sydetro = Sydetro != null ? Sydetro.gameObject : null;
         d.Yami = Yami != null ? Yami.gameObject : null;
@@ -293,6 +316,193 @@ public class LevelBuilder
         Obj("OppoCatcher", d.PlayerDetectOrigin.transform);
         go.transform.LookAt(waypoints[1 % waypoints.Length].transform.position);
         return d;
+    }
+
+    /// <summary>An enemy's look: dissolved away by its death clip, outlined while it chases.</summary>
+    static EnemyParticles Dissolving(GameObject go)
+    {
+        EnemyParticles p = go.AddComponent<EnemyParticles>();
+        p.ObjToChange = go.AddComponent<SkinnedMeshRenderer>();
+        p.MaterialToChange = new Material { name = "Dissolve" };
+        p.NormalMat = new Material { name = "Normal" };
+        p.ActivatedMat = new Material { name = "Outline" };
+        p.ShaderEndValue = -1;
+        p.TimeFactor = 10;
+        return p;
+    }
+
+    /// <summary>A vision guard on its route, or a police guard that holds Sydetro up.</summary>
+    public VisionGaurdAI AddVisionGuard(bool police, params GameObject[] waypoints)
+    {
+        GameObject go = Obj("VisionGuard" + VisionGuards.Count, null, waypoints[0].transform.position);
+        Body(go, "VG");
+        VisionGaurdAI v = go.AddComponent<VisionGaurdAI>();
+        go.AddComponent<VGIdentifier>().VGAI = v;
+        VisionGuards.Add(v);
+        v.WayPoints = waypoints;
+        v.IsPoliceGuard = police;
+        v.VGAnimator = Animated(go);
+        v.VGAnimator.AddClip("Death", 1f, "Dead", new AnimationEvent(0.1f, "ChangeMaterial"));
+        v.EnemyPartcle = Dissolving(go);
+        v.VisionLine = go.AddComponent<LineRenderer>();
+        v.VisionLinePar = new[] { Obj("VisionParticle").AddComponent<ParticleSystem>() };
+        v.PlayerDetectionOrigin = Obj("PlayerDetectionOrigin", go.transform, new Vector3(0, 1.24f, 0));
+        v.Sydetro = Sydetro.gameObject;
+        v.Speed = 3;
+        v.LineSpeed = 6;
+        go.transform.LookAt(waypoints[1 % waypoints.Length].transform.position);
+        return v;
+    }
+
+    /// <summary>The rod boss on a node, facing +x; only its back (towards -x) can be hit.</summary>
+    public RodBossAI AddRodBoss(GameObject node)
+    {
+        GameObject go = Obj("RodBoss", null, node.transform.position);
+        go.transform.eulerAngles = new Vector3(0, 90, 0);
+        go.AddComponent<Rigidbody>().isKinematic = true;
+        GameObject back = Obj("Back", go.transform, new Vector3(0, 1.2f, -0.3f));
+        back.tag = "RodBossBack";
+        back.AddComponent<BoxCollider>().size = new Vector3(0.8f, 1.4f, 0.2f);
+        RodBossAI r = go.AddComponent<RodBossAI>();
+        r.RodBossType = RodBossAI.BossType.WithRod;
+        r.WayPoints = new[] { node };
+        r.RodBossAnimator = Animated(go);
+        r.VisionLine = go.AddComponent<LineRenderer>();
+        r.VisionLinePar = new[] { Obj("RodParticle0").AddComponent<ParticleSystem>(), Obj("RodParticle1").AddComponent<ParticleSystem>(), Obj("RodParticle2").AddComponent<ParticleSystem>() };
+        r.PlayerDetectionOrigin = Obj("PlayerDetectionOrigin", go.transform, new Vector3(0, 0.5f, 0));
+        r.Sydetro = Sydetro.gameObject;
+        r.Speed = 3;
+        r.LineSpeed = 6;
+        Enemies.RodBoss = r;
+        return r;
+    }
+
+    /// <summary>The rod lying on a node: Sydetro takes it up on the move that ends there.</summary>
+    public RodTrigger AddRod(GameObject node) => Trigger("Rod", node.transform, new Vector3(1.8f, 2, 1.8f)).AddComponent<RodTrigger>();
+
+    /// <summary>The bottle boss on a node, looking at another, with its bottle in hand.</summary>
+    public BottleBossAI AddBottleBoss(GameObject node, GameObject lookAt)
+    {
+        GameObject go = Obj("BottleBoss", null, node.transform.position);
+        Body(go, "BottleBoss");
+        go.transform.LookAt(lookAt.transform.position);
+        BottleBossAI b = go.AddComponent<BottleBossAI>();
+        b.BottleBossType = BottleBossAI.BossType.WithBottle;
+        b.WayPoints = new[] { node };
+        b.BottleBossAnimator = Animated(go);
+        b.BottleBossAnimator.AddClip("LookRight", 1f, "Idle", new AnimationEvent(1f, "OnLookRightComplete"));
+        b.BottleBossAnimator.AddClip("LookLeft", 1f, "Idle", new AnimationEvent(1f, "OnLookLeftComplete"));
+        b.BottleBossAnimator.AddClip("BottleThrow", 1.5f, "Idle", new AnimationEvent(0.5f, "OnBottleRelease"), new AnimationEvent(1.2f, "SydetroDeath"));
+        b.VisionLine = go.AddComponent<LineRenderer>();
+        b.VisionLinePar = new[] { Obj("BottleParticle").AddComponent<ParticleSystem>() };
+        b.PlayerDetectionOrigin = Obj("PlayerDetectionOrigin", go.transform, new Vector3(0, 0.8f, 0));
+        b.RaycastOrigin = Obj("RaycastOrigin", go.transform, new Vector3(0, 0.8f, 0));
+        b.AnimaterBottle = Obj("BottleInHand", go.transform, new Vector3(0.3f, 1.5f, 0));
+        b.Bottle = Obj("Bottle", null, go.transform.position + new Vector3(0, 1.5f, 0));
+        b.Sydetro = Sydetro.gameObject;
+        b.Speed = 3;
+        b.LineSpeed = 6;
+        Enemies.BottleBoss = b;
+        return b;
+    }
+
+    /// <summary>The runner boss, woken when Sydetro enters the activator's node.</summary>
+    public RunnerBossAI AddRunner(GameObject start, GameObject firstNode, GameObject activatorNode)
+    {
+        GameObject go = Obj("RunnerBoss", null, start.transform.position);
+        Body(go, "Runner");
+        RunnerBossAI r = go.AddComponent<RunnerBossAI>();
+        r.enabled = false;
+        r.FirstNode = firstNode;
+        r.Sydetro = Sydetro.gameObject;
+        r.RunnerBossAnimator = Animated(go);
+        r.EnemyPartcle = Dissolving(go);
+        r.Speed = 4;
+        Trigger("RunnerActivater", activatorNode.transform, new Vector3(1.8f, 2, 1.8f)).AddComponent<RunnerActivater>().runnerbos = r;
+        Enemies.RunnerBoss = r;
+        return r;
+    }
+
+    /// <summary>A marble to pick up on a node; Sydetro throws it (Trajectory) to lure guards.</summary>
+    public MarbleCollision AddMarble(GameObject node)
+    {
+        GameObject marble = Obj("Marble");
+        marble.SetActive(false);
+        marble.AddComponent<SphereCollider>().isTrigger = true;
+        marble.AddComponent<Rigidbody>().isKinematic = true;
+        marble.AddComponent<Collli>();
+        MarbleCollision m = marble.AddComponent<MarbleCollision>();
+        m.UpperOrigin = Obj("UpperOrigin", marble.transform, new Vector3(0, 1.2f, 0));
+        Trajectory t = Sydetro.gameObject.AddComponent<Trajectory>();
+        t.Projectile = marble.transform;
+        Trigger("MarblePickup", node.transform, new Vector3(1.8f, 2, 1.8f)).AddComponent<Collectable>().Marble = marble;
+        return m;
+    }
+
+    /// <summary>A lever Sydetro pulls (LeverPull) from a node in its reach, raising a tile.</summary>
+    public LeverPull AddLeverPull(Vector3 position, GameObject reachNode, GameObject tile, float sydetroAngle)
+    {
+        GameObject go = Obj("PullLever", null, position);
+        go.tag = "Respawn";
+        BoxCollider handle = go.AddComponent<BoxCollider>();
+        handle.center = new Vector3(0, 0.75f, 0);
+        handle.size = new Vector3(0.6f, 1.5f, 0.6f);
+        handle.enabled = false;
+        LeverPull pull = go.AddComponent<LeverPull>();
+        pull.enabled = false;
+        pull.Tile = tile;
+        pull.anim = go.AddComponent<Animator>();
+        pull.SydetroAngle = sydetroAngle;
+        GameObject reach = Obj("Reach", go.transform);
+        reach.transform.position = reachNode.transform.position + new Vector3(0, 0.5f, 0);
+        reach.layer = 2;
+        BoxCollider zone = reach.AddComponent<BoxCollider>();
+        zone.isTrigger = true;
+        zone.center = new Vector3(0, 0.75f, 0);
+        zone.size = new Vector3(1.8f, 1.5f, 1.8f);
+        reach.AddComponent<LevelCollisionTrigger>().TextDisplayObj = Obj("Prompt", go.transform);
+        return pull;
+    }
+
+    /// <summary>A static NPC on its waypoints, woken when a character enters the trigger's node.</summary>
+    public StaticNPC AddStaticNpc(GameObject triggerNode, params GameObject[] waypoints)
+    {
+        GameObject go = Obj("StaticNPC", null, waypoints[0].transform.position);
+        go.tag = "NPC";
+        go.layer = TriggerLayer;
+        BoxCollider body = go.AddComponent<BoxCollider>();
+        body.isTrigger = true;
+        body.center = new Vector3(0, 1.2f, 0);
+        body.size = new Vector3(0.8f, 1.4f, 0.8f);
+        StaticNPC npc = go.AddComponent<StaticNPC>();
+        npc.enabled = false;
+        npc.WayPoints = waypoints;
+        npc.TargetObj = waypoints[0];
+        npc.NPCAnimator = Animated(go);
+        npc.Speed = 3;
+        Trigger("NPCTrigger", triggerNode.transform, new Vector3(1.8f, 2, 1.8f)).AddComponent<NPCTriggers>().StaticNpcs = new[] { npc };
+        return npc;
+    }
+
+    /// <summary>A clue on a node: it can be picked (tapped) while Sydetro stands in its zone.</summary>
+    public CluePick AddClue(GameObject node)
+    {
+        GameObject clue = Obj("Clue", null, node.transform.position + new Vector3(0, 0.3f, -0.7f));
+        BoxCollider box = clue.AddComponent<BoxCollider>();
+        box.size = new Vector3(0.4f, 0.4f, 0.4f);
+        box.enabled = false;
+        CluePick pick = clue.AddComponent<CluePick>();
+        pick.ClueParticle = Obj("ClueParticle", clue.transform);
+        // The zone is kept out of the taps' rays (Ignore Raycast) and above the nodes' rays.
+        GameObject zone = Obj("ClueZone", clue.transform);
+        zone.transform.position = node.transform.position + new Vector3(0, 0.5f, 0);
+        zone.layer = 2;
+        BoxCollider area = zone.AddComponent<BoxCollider>();
+        area.isTrigger = true;
+        area.center = new Vector3(0, 0.75f, 0);
+        area.size = new Vector3(1.8f, 1.5f, 1.8f);
+        zone.AddComponent<ClueTrigger>();
+        return pick;
     }
 
     public LC_Detector AddExit(GameObject node)

@@ -80,7 +80,8 @@ public abstract class GameTest : IDisposable
 
     protected static void NoErrors() => Assert.Empty(Host.Errors);
 
-    /// <summary>A move ends within 0.1 of the node, as the characters' arrival test has it.</summary>
-    protected static void AssertOn(GameObject node, Component who) =>
-        Assert.True(Vector3.Distance(node.transform.position, who.transform.position) < 0.1f, who.name + " at " + who.transform.position + ", not on " + node.name);
+    /// <summary>A move ends within a tolerance of the node: 0.1 for the characters, 0.2 for most
+    /// enemies, as their arrival tests have it.</summary>
+    protected static void AssertOn(GameObject node, Component who, float within = 0.1f) =>
+        Assert.True(Vector3.Distance(node.transform.position, who.transform.position) < within, who.name + " at " + who.transform.position + ", not on " + node.name);
 }
