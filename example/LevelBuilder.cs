@@ -464,6 +464,15 @@ public class LevelBuilder
         return pull;
     }
 
+    /// <summary>A trigger on a node that hands control to Yami and raises a tile after a wait.</summary>
+    public NpcMovSwitch AddTileSwitch(GameObject node, GameObject tile, float wait)
+    {
+        NpcMovSwitch s = Trigger("TileSwitch", node.transform, new Vector3(1.8f, 2, 1.8f)).AddComponent<NpcMovSwitch>();
+        s.Tile1 = tile;
+        s.WaitTime = wait;
+        return s;
+    }
+
     /// <summary>A static NPC on its waypoints, woken when a character enters the trigger's node.</summary>
     public StaticNPC AddStaticNpc(GameObject triggerNode, params GameObject[] waypoints)
     {
@@ -487,7 +496,7 @@ public class LevelBuilder
     /// <summary>A clue on a node: it can be picked (tapped) while Sydetro stands in its zone.</summary>
     public CluePick AddClue(GameObject node)
     {
-        GameObject clue = Obj("Clue", null, node.transform.position + new Vector3(0, 0.3f, -0.7f));
+        GameObject clue = Obj("Clue", null, node.transform.position + new Vector3(0, 0.3f, 1.1f));
         BoxCollider box = clue.AddComponent<BoxCollider>();
         box.size = new Vector3(0.4f, 0.4f, 0.4f);
         box.enabled = false;
