@@ -15,7 +15,7 @@ namespace UnityEngine
     {
         public float time;
         public string functionName;
-        public string stringParameter;
+        public string stringParameter = "";
         public float floatParameter;
         public int intParameter;
         public Object objectReferenceParameter;
