@@ -14,12 +14,6 @@ public class EnemyTests : GameTest
         b.AddSydetro(b.Nodes[(0, 0)]);
     }
 
-    static void Move(Vector2 swipe, float wait = 1.5f)
-    {
-        SwipeTo(swipe);
-        Host.Run(wait);
-    }
-
     [Fact]
     public void AGuardThatSeesSydetroAfterHisMoveCatchesHimAndTheLevelFailsForOneEnergy()
     {

@@ -4,12 +4,6 @@ using Xunit;
 
 public class LevelPlayTests : GameTest
 {
-    static void Move(Vector2 swipe, float wait = 1.5f)
-    {
-        SwipeTo(swipe);
-        Host.Run(wait);
-    }
-
     [Fact]
     public void TheMarblePickedUpEquippedAndThrownAtATappedNodeLuresAGuardBesideIt()
     {

@@ -75,6 +75,13 @@ public abstract class GameTest : IDisposable
     protected static readonly Vector2 DownLeft = new Vector2(-0.7f, -0.7f);
     protected static readonly Vector2 UpLeft = new Vector2(-0.7f, 0.7f);
 
+    /// <summary>A swipe, then the frames for the move and the enemies' answer to it.</summary>
+    protected static void Move(Vector2 swipe, float wait = 1.5f)
+    {
+        SwipeTo(swipe);
+        Host.Run(wait);
+    }
+
     /// <summary>Taps the screen point over an object.</summary>
     protected static void TapOn(GameObject target) => Host.Tap(Camera.main.WorldToScreenPoint(target.transform.position));
 

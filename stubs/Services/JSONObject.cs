@@ -1,6 +1,7 @@
 // Stand-in for the JSONObject library: only an object of string fields, written out as JSON text.
 using System.Collections.Generic;
 using System.Text;
+using System.Text.Json;
 
 public class JSONObject
 {
@@ -43,46 +44,8 @@ public class JSONObject
             {
                 sb.Append(',');
             }
-            AppendString(sb, fields[i].Key);
-            sb.Append(':');
-            if (fields[i].Value == null)
-            {
-                sb.Append("null");
-            }
-            else
-            {
-                AppendString(sb, fields[i].Value);
-            }
+            sb.Append(JsonSerializer.Serialize(fields[i].Key)).Append(':').Append(JsonSerializer.Serialize(fields[i].Value));
         }
         return sb.Append('}').ToString();
-    }
-
-    private static void AppendString(StringBuilder sb, string s)
-    {
-        sb.Append('"');
-        foreach (char c in s)
-        {
-            switch (c)
-            {
-                case '"': sb.Append("\\\""); break;
-                case '\\': sb.Append("\\\\"); break;
-                case '\b': sb.Append("\\b"); break;
-                case '\f': sb.Append("\\f"); break;
-                case '\n': sb.Append("\\n"); break;
-                case '\r': sb.Append("\\r"); break;
-                case '\t': sb.Append("\\t"); break;
-                default:
-                    if (c < ' ')
-                    {
-                        sb.Append("\\u").Append(((int)c).ToString("x4"));
-                    }
-                    else
-                    {
-                        sb.Append(c);
-                    }
-                    break;
-            }
-        }
-        sb.Append('"');
     }
 }
