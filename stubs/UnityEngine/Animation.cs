@@ -76,8 +76,6 @@ namespace UnityEngine
             Enter(name);
         }
 
-        public void ResetTrigger(string name) { }
-
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
             new AnimatorStateInfo { state = state, elapsed = stateTime, duration = current?.length ?? 0f };
 
@@ -106,8 +104,6 @@ namespace UnityEngine
                 Enter(clip.next);
         }
     }
-
-    public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 
     public struct Keyframe
     {
@@ -156,7 +152,6 @@ namespace UnityEngine
     {
         internal readonly List<(string path, string property, AnimationCurve curve)> curves = new List<(string, string, AnimationCurve)>();
         public bool legacy { get; set; }
-        public WrapMode wrapMode { get; set; }
         public float length
         {
             get
@@ -185,7 +180,6 @@ namespace UnityEngine
         public float speed { get; set; } = 1f;
         public float time { get; set; }
         public float length => clip.length;
-        public WrapMode wrapMode { get; set; }
     }
 
     public class Animation : Behaviour, IEngineTicked, IEnumerable
@@ -206,7 +200,7 @@ namespace UnityEngine
         public IEnumerator GetEnumerator() => states.Values.GetEnumerator();
 
         public void AddClip(AnimationClip newClip, string newName) =>
-            states[newName] = new AnimationState { clip = newClip, name = newName, wrapMode = newClip.wrapMode };
+            states[newName] = new AnimationState { clip = newClip, name = newName };
         public void RemoveClip(string clipName) => states.Remove(clipName);
         public bool IsPlaying(string name) => states.TryGetValue(name, out AnimationState s) && s.enabled;
 
@@ -254,11 +248,8 @@ namespace UnityEngine
                 if (!s.enabled)
                     continue;
                 s.time += Time.deltaTime * s.speed;
-                bool loop = s.wrapMode == WrapMode.Loop && s.length > 0f;
-                if (loop)
-                    s.time %= s.length;
                 Apply(s, Math.Min(s.time, s.length));
-                if (!loop && s.time >= s.length && s.wrapMode != WrapMode.ClampForever)
+                if (s.time >= s.length)
                 {
                     s.enabled = false;
                     s.time = 0f;

@@ -582,7 +582,6 @@ namespace UnityEngine
                     DestroyGameObject(g);
             activeIndex = index;
             activeSceneId = ++sceneSerial;
-            Time.sinceLevelLoad = 0f;
             int mark = nextOrder;
             loading = true;
             try

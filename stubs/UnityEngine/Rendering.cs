@@ -9,7 +9,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView { get; set; } = 60f;
-        public float nearClipPlane { get; set; } = 0.3f;
         public float aspect => (float)Screen.width / Screen.height;
 
         /// <summary>The enabled camera tagged "MainCamera".</summary>
@@ -18,7 +17,7 @@ namespace UnityEngine
             get
             {
                 foreach (Component c in Host.components.ToArray())
-                    if (c is Camera cam && cam.isActiveAndEnabled && cam.CompareTag("MainCamera"))
+                    if (c is Camera cam && cam.isActiveAndEnabled && cam.tag == "MainCamera")
                         return cam;
                 return null;
             }
@@ -64,19 +63,8 @@ namespace UnityEngine
     public class Material : Object
     {
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        public Material() { }
-        public Material(Material source)
-        {
-            name = source.name;
-            mainTexture = source.mainTexture;
-            mainTextureOffset = source.mainTextureOffset;
-            color = source.color;
-            foreach (var pair in source.floats)
-                floats[pair.Key] = pair.Value;
-        }
         public Texture mainTexture { get; set; }
         public Vector2 mainTextureOffset { get; set; }
-        public Color color { get; set; } = Color.white;
         public float GetFloat(string propertyName) => floats.TryGetValue(propertyName, out float v) ? v : 0f;
         public void SetFloat(string propertyName, float value) => floats[propertyName] = value;
     }
@@ -86,7 +74,6 @@ namespace UnityEngine
         Material[] mats = { new Material() };
         public bool enabled { get; set; } = true;
         public Material material { get => mats.Length > 0 ? mats[0] : null; set => mats = new[] { value }; }
-        public Material sharedMaterial { get => material; set => material = value; }
         public Material[] materials { get => (Material[])mats.Clone(); set => mats = (Material[])value.Clone(); }
     }
 
@@ -96,7 +83,6 @@ namespace UnityEngine
     public class LineRenderer : Renderer
     {
         readonly List<Vector3> points = new List<Vector3>();
-        public bool useWorldSpace { get; set; } = true;
         public int positionCount
         {
             get => points.Count;
@@ -145,8 +131,6 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
         public float time { get; set; }
         public bool isPlaying { get; private set; }
 
@@ -160,7 +144,6 @@ namespace UnityEngine
             isPlaying = false;
             time = 0f;
         }
-        public void Pause() => isPlaying = false;
 
         void IEngineTicked.Tick()
         {

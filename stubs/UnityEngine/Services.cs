@@ -11,9 +11,8 @@ namespace UnityEngine
 {
     public static class Time
     {
-        static float delta, unscaledDelta, now, unscaledNow;
+        static float delta, unscaledDelta, now;
         static int frames;
-        internal static float sinceLevelLoad;
         internal static bool inFixedStep;
 
         public static float timeScale { get; set; } = 1f;
@@ -21,9 +20,6 @@ namespace UnityEngine
         public static float deltaTime => inFixedStep ? fixedDeltaTime * timeScale : delta;
         public static float unscaledDeltaTime => unscaledDelta;
         public static float time => now;
-        public static float unscaledTime => unscaledNow;
-        public static float realtimeSinceStartup => unscaledNow;
-        public static float timeSinceLevelLoad => sinceLevelLoad;
         public static int frameCount => frames;
 
         internal static void Advance(float dt)
@@ -32,13 +28,11 @@ namespace UnityEngine
             unscaledDelta = dt;
             delta = dt * timeScale;
             now += delta;
-            unscaledNow += dt;
-            sinceLevelLoad += delta;
         }
 
         internal static void Reset()
         {
-            delta = unscaledDelta = now = unscaledNow = sinceLevelLoad = 0f;
+            delta = unscaledDelta = now = 0f;
             frames = 0;
             timeScale = 1f;
             fixedDeltaTime = 0.02f;
@@ -129,13 +123,11 @@ namespace UnityEngine
     }
 
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum RuntimePlatform { Android = 11, IPhonePlayer = 8 }
 
     public static class Application
     {
         /// <summary>What the device reports; a host sets it to try the offline paths.</summary>
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static RuntimePlatform platform => RuntimePlatform.Android;
         public static string loadedLevelName => SceneManagement.SceneManager.GetActiveScene().name;
         public static readonly List<string> OpenedURLs = new List<string>();
         public static bool QuitRequested { get; private set; }
@@ -317,7 +309,6 @@ namespace UnityEngine.SceneManagement
     {
         public string name { get; internal set; }
         public int buildIndex { get; internal set; }
-        public bool isLoaded { get; internal set; }
     }
 
     public static class SceneManager
@@ -340,10 +331,10 @@ namespace UnityEngine.SceneManagement
         internal static Scene SceneFor(int sceneId)
         {
             if (sceneId == Host.DontDestroySceneId)
-                return new Scene { name = "DontDestroyOnLoad", buildIndex = -1, isLoaded = true };
+                return new Scene { name = "DontDestroyOnLoad", buildIndex = -1 };
             if (sceneId != Host.activeSceneId || Host.activeIndex < 0)
                 return new Scene { name = "", buildIndex = -1 };
-            return new Scene { name = Host.scenes[Host.activeIndex].name, buildIndex = Host.activeIndex, isLoaded = true };
+            return new Scene { name = Host.scenes[Host.activeIndex].name, buildIndex = Host.activeIndex };
         }
     }
 }

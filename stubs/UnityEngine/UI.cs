@@ -26,15 +26,6 @@ namespace UnityEngine
         public bool interactable { get; set; } = true;
         public bool blocksRaycasts { get; set; } = true;
     }
-
-    public class Canvas : Behaviour { }
-
-    public class CanvasRenderer : Component
-    {
-        float alpha = 1f;
-        public float GetAlpha() => alpha;
-        public void SetAlpha(float value) => alpha = value;
-    }
 }
 
 namespace UnityEngine.Events
@@ -79,7 +70,6 @@ namespace UnityEngine.EventSystems
     {
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
     }
 
     public interface IEventSystemHandler { }
@@ -93,9 +83,8 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public Color color { get; set; } = Color.white;
-        public CanvasRenderer canvasRenderer => GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>();
-        /// <summary>No fade is drawn: the alpha is reached at once.</summary>
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) => canvasRenderer.SetAlpha(alpha);
+        /// <summary>Nothing is drawn, so there is no fade to run.</summary>
+        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { }
     }
 
     public class Image : Graphic
