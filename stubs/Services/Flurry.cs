@@ -1,5 +1,5 @@
-// Stand-in for the Flurry analytics SDK: nothing is sent anywhere; sessions and events are only
-// recorded in static lists so a test can see them.
+// Stand-in for the Flurry analytics SDK: nothing is sent anywhere; the session and the events
+// are only recorded so a test can see them.
 using System.Collections.Generic;
 
 namespace Analytics
@@ -7,7 +7,6 @@ namespace Analytics
     public class Flurry
     {
         public static readonly List<string> LoggedEvents = new List<string>();
-        public static readonly List<string> StartedSessions = new List<string>();
 
         public static Flurry Instance { get; } = new Flurry();
 
@@ -16,36 +15,17 @@ namespace Analytics
         public void StartSession(string apiKeyAndroid, string apiKeyIOS)
         {
             SessionStarted = true;
-            lock (StartedSessions)
-            {
-                StartedSessions.Add(apiKeyAndroid);
-            }
         }
 
         public void LogEvent(string eventName)
         {
-            Record(eventName);
+            LoggedEvents.Add(eventName);
         }
 
         public static void Reset()
         {
             Instance.SessionStarted = false;
-            lock (StartedSessions)
-            {
-                StartedSessions.Clear();
-            }
-            lock (LoggedEvents)
-            {
-                LoggedEvents.Clear();
-            }
-        }
-
-        internal static void Record(string eventName)
-        {
-            lock (LoggedEvents)
-            {
-                LoggedEvents.Add(eventName);
-            }
+            LoggedEvents.Clear();
         }
     }
 
@@ -53,7 +33,7 @@ namespace Analytics
     {
         public static void LogEvent(string eventName)
         {
-            Flurry.Record(eventName);
+            Flurry.Instance.LogEvent(eventName);
         }
     }
 }

@@ -1,7 +1,6 @@
 // Stand-in for the Supersonic ads SDK: no ads are shown; the agent only raises the SDK's events
 // in order and records what would have been shown, so the game code can run and be tested.
 using System;
-using System.Collections.Generic;
 
 public static class Supersonic
 {
@@ -15,63 +14,54 @@ public static class Supersonic
 
 public class SupersonicAgent
 {
-    public bool Started;
-    public bool Paused;
-    public bool RewardedVideoInitialized;
-    public bool InterstitialInitialized;
-    public bool RewardedVideoAvailable;
-    public bool InterstitialReady;
+    private bool interstitialInitialized;
+    private bool rewardedVideoAvailable;
+    private bool interstitialReady;
+    // What would have been shown.
     public int RewardedVideosShown;
     public int InterstitialsShown;
-    public List<DateTime> InterstitialShowTimes = new List<DateTime>();
 
     public void Reset()
     {
-        Started = false;
-        Paused = false;
-        RewardedVideoInitialized = false;
-        InterstitialInitialized = false;
-        RewardedVideoAvailable = false;
-        InterstitialReady = false;
+        interstitialInitialized = false;
+        rewardedVideoAvailable = false;
+        interstitialReady = false;
         RewardedVideosShown = 0;
         InterstitialsShown = 0;
-        InterstitialShowTimes.Clear();
     }
 
     public void start()
     {
-        Started = true;
     }
 
     public void initRewardedVideo(string appKey, string userId)
     {
-        RewardedVideoInitialized = true;
-        RewardedVideoAvailable = true;
+        rewardedVideoAvailable = true;
         SupersonicEvents.RaiseRewardedVideoInitSuccess();
         SupersonicEvents.RaiseVideoAvailabilityChanged(true);
     }
 
     public void initInterstitial(string appKey, string userId)
     {
-        InterstitialInitialized = true;
+        interstitialInitialized = true;
     }
 
     public void loadInterstitial()
     {
-        if (InterstitialInitialized)
+        if (interstitialInitialized)
         {
-            InterstitialReady = true;
+            interstitialReady = true;
         }
     }
 
     public bool isRewardedVideoAvailable()
     {
-        return RewardedVideoAvailable;
+        return rewardedVideoAvailable;
     }
 
     public void showRewardedVideo()
     {
-        if (!RewardedVideoAvailable)
+        if (!rewardedVideoAvailable)
         {
             return;
         }
@@ -85,28 +75,25 @@ public class SupersonicAgent
 
     public bool isInterstitialReady()
     {
-        return InterstitialReady;
+        return interstitialReady;
     }
 
     public void showInterstitial()
     {
-        if (!InterstitialReady)
+        if (!interstitialReady)
         {
             return;
         }
-        InterstitialReady = false;
+        interstitialReady = false;
         InterstitialsShown++;
-        InterstitialShowTimes.Add(DateTime.Now);
     }
 
     public void onPause()
     {
-        Paused = true;
     }
 
     public void onResume()
     {
-        Paused = false;
     }
 }
 
