@@ -131,10 +131,10 @@ public static class Scenes
         services.AddComponent<PlayServices_Kaabil>();
         services.AddComponent<CloudSave_Kaabil>();
         services.AddComponent<GameBillingManager_Kaabil>();
+        services.AddComponent<NotificationsManager_Kaabil>();
+        services.AddComponent<FlurryInterface>();
         Obj("AchievementManager").AddComponent<AchievementManager>();
         Obj("FB_Kaabil").AddComponent<FB_Kaabil>();
-        Obj("Notifications").AddComponent<NotificationsManager_Kaabil>();
-        Obj("Flurry").AddComponent<FlurryInterface>();
         Obj("ContestChecker").AddComponent<ContestChecker>().ContestCheckerXML = Server.ContestXmlUrl;
     }
 
