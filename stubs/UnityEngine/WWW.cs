@@ -17,7 +17,7 @@ namespace UnityEngine
         public byte[] data => Content().ReadAsByteArrayAsync().Result;
     }
 
-    public class WWW : IDisposable
+    public class WWW
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         readonly Task task;
@@ -56,6 +56,5 @@ namespace UnityEngine
         public string error => isDone ? failure : null;
 
         internal void WaitDone() => task.Wait();
-        public void Dispose() { }
     }
 }
