@@ -166,8 +166,8 @@ public class Menu : MonoBehaviour, IBeginDragHandler, IDragHandler
 
        
         CheckForContest();
-        // The contest menu entry is hidden whenever the stored string is exactly "1".
-        if (PlayerPrefs.GetString("IsContestAvail") == "1")
+        // The contest menu entry is hidden unless the stored flag is "1", the contest is available.
+        if (PlayerPrefs.GetString("IsContestAvail") != "1")
         {
             Contest_Menu.SetActive(false);
         }

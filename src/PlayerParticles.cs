@@ -24,9 +24,8 @@ public class PlayerParticles : MonoBehaviour {
         if (MaterialChanged)
         {
             float val = ObjToChange.material.GetFloat("_DissolvePower");
-            // Start and end values are fixed, so this gives a value that changes only with frame
-            // time and does not build up over frames.
-            ShaderChangingVal = Mathf.Lerp(ShaderStartValue, ShaderEndValue, Time.deltaTime * TimeFactor);
+            // Lerping from the current value by a per-frame fraction eases toward the end value.
+            ShaderChangingVal = Mathf.Lerp(val, ShaderEndValue, Time.deltaTime * TimeFactor);
             ObjToChange.material.SetFloat("_DissolvePower", ShaderChangingVal);
         }
 	}

@@ -401,7 +401,7 @@ public class SelectionScript : MonoBehaviour
                     // This shows the time left until the next unit as mm:ss. With a deadline of
                     // 600 s and 130 s gone, 470 s is left, shown as "07:50".
                     EnergyTimeDisplay.text = string.Format("{0:00}:{1:00}", Mathf.Floor((EnergyRegenTime * PlayerPrefs.GetInt("EnerBarWithTimer") - (float)differenceInTime.TotalSeconds) / 60),
-                                                                               (EnergyRegenTime * PlayerPrefs.GetInt("EnerBarWithTimer") - (float)differenceInTime.TotalSeconds) % 60);
+                                                                               Mathf.Floor((EnergyRegenTime * PlayerPrefs.GetInt("EnerBarWithTimer") - (float)differenceInTime.TotalSeconds) % 60));
                 }
                 else
                 {
@@ -549,7 +549,15 @@ public class SelectionScript : MonoBehaviour
         {
             // The number shown is the tokens left: the level's total minus the tokens collected.
             // LevelTokensCount needs entries up to index 28.
-            LevelSelParent.transform.GetChild(i).FindChild("LevelTokens").GetChild(0).GetComponent<Text>().text = (LevelTokensCount[i] - PlayerPrefs.GetInt("Level_" + i + "_Tokens")).ToString();
+            int CollectedTokens = 0;
+            for (int j = 0; j < LevelTokensCount[i]; j++)
+            {
+                if (PlayerPrefs.GetInt("HidObj_" + i + "_" + j) == 1)
+                {
+                    CollectedTokens++;
+                }
+            }
+            LevelSelParent.transform.GetChild(i).FindChild("LevelTokens").GetChild(0).GetComponent<Text>().text = (LevelTokensCount[i] - CollectedTokens).ToString();
         }
 
         // Once past level 28, the last played level is highlighted again, since the unlock index

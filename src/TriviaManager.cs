@@ -29,7 +29,7 @@ public class TriviaManager : MonoBehaviour
 	public static TriviaManager Instance;
 	public int AnswersCount;
 	//Question num
-	public int CurrSelectdAnswer = 0;
+	public int CurrSelectdAnswer = -1;
 	//Texts
 	public Text UI_Questions;
 	public Text UI_Options_0;
@@ -161,8 +161,7 @@ public class TriviaManager : MonoBehaviour
     /// </summary>
     public void Butt_ValidateAnswer()
 	{
-        // -1 after each submit means no option is chosen, so submitting again without picking is
-        // ignored. The field starts at 0, so the first submit counts option 0 even without a tap.
+        // -1 means no option is chosen, so submitting without picking is ignored.
         if (CurrSelectdAnswer < 0)
             return;
 		// Validation must come before advancing, or the answer is checked against the next

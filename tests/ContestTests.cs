@@ -10,7 +10,7 @@ public class ContestTests : GameTest
         PlayerPrefs.SetInt("LevelNumber", 6);
         PlayerPrefs.SetInt("PlayContest", 1);
         ToMenu();
-        Assert.True(Host.Click("StartContest"));
+        Assert.True(Host.Click("Contest"));
         Host.Run(0.1f);
         Assert.True(Host.Click("EnterIntoTrivia"));
         Assert.Contains("Enter all fields", AndroidToast.Shown);
@@ -19,6 +19,8 @@ public class ContestTests : GameTest
         Menu.DbCommunication.Mail.text = "ann@example.com";
         Assert.True(Host.Click("EnterIntoTrivia"));
         Assert.True(Menu.DbCommunication.QuestionsPanel.activeSelf);
+        Assert.Equal("Question 1", Menu.TriviaMan.UI_Questions.text);
+        Assert.True(Host.Click("NextQuestion"));
         Assert.Equal("Question 1", Menu.TriviaMan.UI_Questions.text);
     }
 
@@ -48,6 +50,22 @@ public class ContestTests : GameTest
         Assert.True(Host.RunUntil(() => PlayerPrefs.GetInt("SubmittedToDB") == 1, 2));
         Assert.Equal("{\"Name\":\"Ann\",\"Mail\":\"ann@example.com\",\"Mobile\":\"\",\"AnswersCount\":\"7\"}", Scenes.Server.ReceivedProfiles[before]);
         NoErrors();
+    }
+
+    [Fact]
+    public void WithTheContestOffTheMenuHidesItsButton()
+    {
+        Scenes.Server.ContestAvailable = false;
+        try
+        {
+            ToMenu();
+            Assert.Equal("0", PlayerPrefs.GetString("IsContestAvail"));
+            Assert.False(Menu.Contest_Menu.activeSelf);
+        }
+        finally
+        {
+            Scenes.Server.ContestAvailable = true;
+        }
     }
 
     [Fact]

@@ -93,6 +93,14 @@ public class LevelPlayTests : GameTest
         Assert.Null(GameObject.Find("HidObj_1_0"));
         Assert.Null(GameObject.Find("HiddenCoin0"));
         Assert.False(GamePlayUIManager.Instance.TokensCount_GP.activeSelf);
+
+        Assert.True(Host.RunUntil(() => GameObject.Find("Settings") != null, 5));
+        Assert.True(Host.Click("Settings"));
+        Host.Run(1);
+        Assert.True(Host.Click("LvlSelctn_GP"));
+        Assert.True(Host.RunUntil(() => SceneName == "_LevelSelection", 5));
+        Host.Run(0.5f);
+        Assert.Equal("0", GameObject.Find("Levels").transform.Find("Level1/LevelTokens/Tokens").GetComponent<Text>().text);
         NoErrors();
     }
 

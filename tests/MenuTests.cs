@@ -186,7 +186,7 @@ public class MenuTests : GameTest
         ToMenu();
         PlayerPrefs.SetInt("EnergyBarVal", 0);
         PlayerPrefs.SetInt("EnerBarWithTimer", 1);
-        PlayerPrefs.SetString("sysString", DateTime.Now.AddSeconds(-601).ToBinary().ToString());
+        PlayerPrefs.SetString("sysString", DateTime.Now.AddSeconds(-600.1).ToBinary().ToString());
         Assert.True(Host.Click("Play"));
         Assert.True(Host.RunUntil(() => SceneName == "_LevelSelection", 5));
         Host.Run(3);

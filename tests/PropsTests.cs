@@ -129,7 +129,7 @@ public class PropsTests : GameTest
         Assert.Null(Find("Splash"));
         PlayerParticles player = Find("PlayerFx").GetComponent<PlayerParticles>();
         Assert.Same(player.MaterialToChange, player.ObjToChange.material);
-        Assert.True(player.ObjToChange.material.GetFloat("_DissolvePower") > 0f);
+        Assert.True(player.ObjToChange.material.GetFloat("_DissolvePower") > 0.9f);
 
         StartPlay();
         Assert.NotEqual(0f, Find("Cube").transform.eulerAngles.y);
