@@ -7,6 +7,7 @@
 //   click <button>          the event system's click on a named button or toggle
 //   state                   print the scene, Sydetro's node, tokens, level number and energy
 // Lines starting with # are comments. The game's log lines are printed as they come.
+// Started with the argument "ios", it runs the iOS build of the scenes (see Scenes.IOS).
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -15,8 +16,9 @@ public static class Program
 {
     static readonly Vector2 SwipeStart = new Vector2(150, 150);
 
-    public static void Main()
+    public static void Main(string[] args)
     {
+        Scenes.IOS = Array.IndexOf(args, "ios") >= 0;
         Scenes.Register();
         Start();
         string line;

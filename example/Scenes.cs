@@ -16,6 +16,8 @@ public static class Scenes
     public static Action<LevelBuilder> Level;
     /// <summary>The level built last, with its pieces.</summary>
     public static LevelBuilder Built;
+    /// <summary>The iOS build: scene 0 also holds the iOS store and iCloud, and the store buttons buy through them.</summary>
+    public static bool IOS;
 
     public static void Register()
     {
@@ -71,6 +73,10 @@ public static class Scenes
         b.onClick.AddListener(click);
         return b;
     }
+
+    /// <summary>A store button: BuyFromStore on the Android build, IOSInapp_Scipt's Buy_* on the iOS build.</summary>
+    static Button StoreBtn(string name, Transform parent, UnityAction android, Action<IOSInapp_Scipt> ios) =>
+        Btn(name, parent, IOS ? () => ios(IOSInapp_Scipt.Instance) : android);
 
     /// <summary>A UI object whose children 0 and 1 are images, as the buttons the scripts recolour.</summary>
     public static GameObject TwoImages(GameObject go)
@@ -133,6 +139,11 @@ public static class Scenes
         services.AddComponent<GameBillingManager_Kaabil>();
         services.AddComponent<NotificationsManager_Kaabil>();
         services.AddComponent<FlurryInterface>();
+        if (IOS)
+        {
+            services.AddComponent<IOSInapp_Scipt>();
+            services.AddComponent<Ios_CloudManagerScipt>();
+        }
         Obj("AchievementManager").AddComponent<AchievementManager>();
         Obj("FB_Kaabil").AddComponent<FB_Kaabil>();
         Obj("ContestChecker").AddComponent<ContestChecker>().ContestCheckerXML = Server.ContestXmlUrl;
@@ -198,9 +209,9 @@ public static class Scenes
         menu.InsufficientTokens_M = tokens;
         Btn("CloseTokens", tokens.transform, () => menu.ShowOutOfTokensPanel(false));
         Btn("WatchVideo", tokens.transform, menu.WatchVideoForTokens);
-        Btn("BuyStackOfTokens", tokens.transform, () => menu.BuyFromStore("stack_of_tokens"));
-        Btn("BuyHeapOfTokens", tokens.transform, () => menu.BuyFromStore("heap_tokens"));
-        Btn("RemoveAds", tokens.transform, () => menu.BuyFromStore("remove_ads"));
+        StoreBtn("BuyStackOfTokens", tokens.transform, () => menu.BuyFromStore("stack_of_tokens"), s => s.Buy_StackOfCoins());
+        StoreBtn("BuyHeapOfTokens", tokens.transform, () => menu.BuyFromStore("heap_tokens"), s => s.Buy_HeapOfTocken());
+        StoreBtn("RemoveAds", tokens.transform, () => menu.BuyFromStore("remove_ads"), s => s.Buy_RemoveAds());
         menu.CostOfStackCoins = Label("Cost", Label("StackLabel", tokens.transform).transform);
         menu.CostOfHeapCoins = Label("Cost", Label("HeapLabel", tokens.transform).transform);
         menu.CostOfRemoveAds = Label("Cost", Label("AdsLabel", tokens.transform).transform);
@@ -228,7 +239,7 @@ public static class Scenes
         menu.YamiCustomScreen = yami;
 
         // The trivia contest.
-        menu.ContestBuy = Btn("BuyContest", canvas.transform, () => menu.BuyFromStore("contest")).gameObject;
+        menu.ContestBuy = StoreBtn("BuyContest", canvas.transform, () => menu.BuyFromStore("contest"), s => s.Buy_Contest()).gameObject;
         menu.StartContest = Btn("StartContest", canvas.transform, menu.OpenContest).gameObject;
         menu.StartContestAFterGame = Ui("StartContestAfterGame", canvas.transform);
         GameObject help = Ui("ContestHelp", canvas.transform);
@@ -433,9 +444,9 @@ public static class Scenes
         select.InsufficientTokens = tokens;
         Btn("CloseTokens", tokens.transform, () => select.ShowOutOfTokensPanel(false));
         Btn("VideoForTokens", tokens.transform, select.WatchVideoForTokens);
-        Btn("BuyStackOfTokens", tokens.transform, () => select.BuyFromStore("stack_of_tokens"));
-        Btn("BuyHeapOfTokens", tokens.transform, () => select.BuyFromStore("heap_tokens"));
-        Btn("RemoveAds", tokens.transform, () => select.BuyFromStore("remove_ads"));
+        StoreBtn("BuyStackOfTokens", tokens.transform, () => select.BuyFromStore("stack_of_tokens"), s => s.Buy_StackOfCoins());
+        StoreBtn("BuyHeapOfTokens", tokens.transform, () => select.BuyFromStore("heap_tokens"), s => s.Buy_HeapOfTocken());
+        StoreBtn("RemoveAds", tokens.transform, () => select.BuyFromStore("remove_ads"), s => s.Buy_RemoveAds());
         select.CostOfStackCoins = Label("Cost", Label("StackLabel", tokens.transform).transform);
         select.CostOfHeapCoins = Label("Cost", Label("HeapLabel", tokens.transform).transform);
         select.CostOfRemoveAds = Label("Cost", Label("AdsLabel", tokens.transform).transform);

@@ -21,6 +21,7 @@ public abstract class GameTest : IDisposable
         AndroidMessage.Created.Clear();
         AndroidSocialGate.Shared.Clear();
         Scenes.Level = null;
+        Scenes.IOS = false;
         Scenes.Register();
     }
 

@@ -39,29 +39,30 @@ public class PurchaseTests : GameTest
     }
 
     [Fact]
-    public void IOSButtonsBuyThroughThePaymentManagerOnlyWhenPaid()
+    public void TheIOSStartKeepsTheHigherProgressAndItsStoreButtonsBuyThroughThePaymentManagerOnlyWhenPaid()
     {
+        iCloudManager.Instance.setString("JsondataKey", "{\"LevelNumber\":5,\"Tokens\":30}");
+        Scenes.IOS = true;
         ToMenu();
-        var store = new GameObject("IOSStore");
-        store.AddComponent<Ios_CloudManagerScipt>();
-        IOSInapp_Scipt buttons = store.AddComponent<IOSInapp_Scipt>();
+        Assert.Equal(5, PlayerPrefs.GetInt("LevelNumber"));
+        Assert.Equal(50, PlayerPrefs.GetInt("Tokens"));
         Assert.Equal("$0.99", PlayerPrefs.GetString("heap_tokens"));
 
-        buttons.Buy_StackOfCoins();
+        Assert.True(Host.Click("BuyStackOfTokens"));
         Assert.Equal(50, PlayerPrefs.GetInt("Tokens"));
 
         IOSInAppPurchaseManager.Instance.SetNextPurchasePaid();
-        buttons.Buy_StackOfCoins();
+        Assert.True(Host.Click("BuyStackOfTokens"));
         Assert.Equal(200, PlayerPrefs.GetInt("Tokens"));
         iCloudData saved = null;
         System.Action<iCloudData> keep = d => saved = d;
         iCloudManager.OnCloudDataReceivedAction += keep;
         iCloudManager.Instance.requestDataForKey("JsondataKey");
         iCloudManager.OnCloudDataReceivedAction -= keep;
-        Assert.Contains("\"Tokens\":200", saved.stringValue);
+        Assert.Equal("{\"LevelNumber\":5,\"Tokens\":200}", saved.stringValue);
 
         IOSInAppPurchaseManager.Instance.SetNextPurchasePaid();
-        buttons.Buy_RemoveAds();
+        Assert.True(Host.Click("RemoveAds"));
         Assert.Equal("Purchased", Menu.CostOfRemoveAds.text);
         NoErrors();
     }

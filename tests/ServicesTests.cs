@@ -98,24 +98,6 @@ public class ServicesTests : GameTest
     }
 
     [Fact]
-    public void TheICloudManagerTakesTheHigherCloudValuesAndSavesTheProgress()
-    {
-        iCloudManager.Instance.setString("JsondataKey", "{\"LevelNumber\":5,\"Tokens\":30}");
-        ToMenu();
-        Ios_CloudManagerScipt cloud = new GameObject("IOSCloud").AddComponent<Ios_CloudManagerScipt>();
-        Assert.Equal(5, PlayerPrefs.GetInt("LevelNumber"));
-        Assert.Equal(50, PlayerPrefs.GetInt("Tokens"));
-        cloud.SaveGameProgressToCloud();
-        iCloudData saved = null;
-        Action<iCloudData> keep = d => saved = d;
-        iCloudManager.OnCloudDataReceivedAction += keep;
-        iCloudManager.Instance.requestDataForKey("JsondataKey");
-        iCloudManager.OnCloudDataReceivedAction -= keep;
-        Assert.Equal("{\"LevelNumber\":5,\"Tokens\":50}", saved.stringValue);
-        NoErrors();
-    }
-
-    [Fact]
     public void StartUpSchedulesTheThreeNotificationsAndStartsTheAnalyticsSession()
     {
         ToMenu();
