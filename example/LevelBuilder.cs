@@ -54,13 +54,15 @@ public class LevelBuilder
         return node;
     }
 
-    /// <summary>A character's body: a solid box above its node, moved by a kinematic Rigidbody.</summary>
+    /// <summary>A character's body: a solid box standing on its node, moved by a kinematic
+    /// Rigidbody. It reaches down to 0.3, so the enemies' lowest rays (0.5) meet it, and stays
+    /// clear of the node-level rays.</summary>
     static void Body(GameObject go, string tag)
     {
         go.tag = tag;
         BoxCollider body = go.AddComponent<BoxCollider>();
-        body.center = new Vector3(0, 1.2f, 0);
-        body.size = new Vector3(0.8f, 1.4f, 0.8f);
+        body.center = new Vector3(0, 1.1f, 0);
+        body.size = new Vector3(0.8f, 1.6f, 0.8f);
         go.AddComponent<Rigidbody>().isKinematic = true;
     }
 
@@ -73,6 +75,20 @@ public class LevelBuilder
         box.center = new Vector3(0, size.y / 2, 0);
         box.size = size;
         return go;
+    }
+
+    /// <summary>A zone over a node that characters stand in, kept out of the taps' rays (Ignore
+    /// Raycast) and above the nodes' rays.</summary>
+    static GameObject Zone(string name, Transform parent, GameObject node)
+    {
+        GameObject zone = Obj(name, parent);
+        zone.transform.position = node.transform.position + new Vector3(0, 0.5f, 0);
+        zone.layer = 2;
+        BoxCollider area = zone.AddComponent<BoxCollider>();
+        area.isTrigger = true;
+        area.center = new Vector3(0, 0.75f, 0);
+        area.size = new Vector3(1.8f, 1.5f, 1.8f);
+        return zone;
     }
 
     /// <summary>Camera, swipes, the level's UI with its hint panel, and the enemy registry.</summary>
@@ -309,6 +325,7 @@ public class LevelBuilder
         d.CharAnimator = Animated(go);
         Dissolving(go);
         d.CharAnimator.AddClip("Death", 1f, "Dead", new AnimationEvent(0.1f, "ChangeMaterial"));
+        d.CharAnimator.AddClip("PitFall", 1f, "Dead", new AnimationEvent(0.1f, "ChangeMaterial"));
         d.Speed = 3;
         d.Sydetro = Sydetro != null ? Sydetro.gameObject : null;
         d.Yami = Yami != null ? Yami.gameObject : null;
@@ -416,6 +433,7 @@ public class LevelBuilder
         r.FirstNode = firstNode;
         r.Sydetro = Sydetro.gameObject;
         r.RunnerBossAnimator = Animated(go);
+        r.RunnerBossAnimator.AddClip("PitFall", 1f, "Dead", new AnimationEvent(1f, "PitFallCallBack"));
         r.EnemyPartcle = Dissolving(go);
         r.Speed = 4;
         Trigger("RunnerActivater", activatorNode.transform, new Vector3(1.8f, 2, 1.8f)).AddComponent<RunnerActivater>().runnerbos = r;
@@ -453,14 +471,7 @@ public class LevelBuilder
         pull.Tile = tile;
         pull.anim = go.AddComponent<Animator>();
         pull.SydetroAngle = sydetroAngle;
-        GameObject reach = Obj("Reach", go.transform);
-        reach.transform.position = reachNode.transform.position + new Vector3(0, 0.5f, 0);
-        reach.layer = 2;
-        BoxCollider zone = reach.AddComponent<BoxCollider>();
-        zone.isTrigger = true;
-        zone.center = new Vector3(0, 0.75f, 0);
-        zone.size = new Vector3(1.8f, 1.5f, 1.8f);
-        reach.AddComponent<LevelCollisionTrigger>().TextDisplayObj = Obj("Prompt", go.transform);
+        Zone("Reach", go.transform, reachNode).AddComponent<LevelCollisionTrigger>().TextDisplayObj = Obj("Prompt", go.transform);
         return pull;
     }
 
@@ -502,15 +513,7 @@ public class LevelBuilder
         box.enabled = false;
         CluePick pick = clue.AddComponent<CluePick>();
         pick.ClueParticle = Obj("ClueParticle", clue.transform);
-        // The zone is kept out of the taps' rays (Ignore Raycast) and above the nodes' rays.
-        GameObject zone = Obj("ClueZone", clue.transform);
-        zone.transform.position = node.transform.position + new Vector3(0, 0.5f, 0);
-        zone.layer = 2;
-        BoxCollider area = zone.AddComponent<BoxCollider>();
-        area.isTrigger = true;
-        area.center = new Vector3(0, 0.75f, 0);
-        area.size = new Vector3(1.8f, 1.5f, 1.8f);
-        zone.AddComponent<ClueTrigger>();
+        Zone("ClueZone", clue.transform, node).AddComponent<ClueTrigger>();
         return pick;
     }
 
@@ -582,20 +585,24 @@ public class LevelBuilder
         return Trigger("Crumble", tile.transform, new Vector3(1.8f, 2, 1.8f)).AddComponent<BreakTileNew>();
     }
 
-    /// <summary>A lever (tapped through LeverRayCaster) whose pull drops the tile over a node.</summary>
-    public Lever AddLever(Vector3 position, GameObject node, float sydetroAngle)
+    /// <summary>A lever whose pull drops the tile over a node. It is tapped through its
+    /// LeverRayCaster, which its reach zone (LeverTrigger) on reachNode turns on, with the lever's
+    /// collider, while a character stands there.</summary>
+    public Lever AddLever(Vector3 position, GameObject node, GameObject reachNode, float sydetroAngle)
     {
         if (Levers.Count == 0)
-        {
-            Camera.gameObject.AddComponent<LeverRayCaster>();
             leverManager = Obj("LeverManager").AddComponent<LeverManager>();
-        }
         GameObject go = Obj("Lever" + Levers.Count, null, position);
         go.layer = LayerMask.NameToLayer("Lever");
         go.tag = "Respawn";
         BoxCollider handle = go.AddComponent<BoxCollider>();
         handle.center = new Vector3(0, 0.75f, 0);
         handle.size = new Vector3(0.6f, 1.5f, 0.6f);
+        handle.enabled = false;
+        LeverTrigger reach = Zone("Reach", go.transform, reachNode).AddComponent<LeverTrigger>();
+        reach.LeverCollider = handle;
+        reach.LevrRay = Camera.gameObject.AddComponent<LeverRayCaster>();
+        reach.LevrRay.enabled = false;
         Lever lever = go.AddComponent<Lever>();
         lever.LeverAnimator = go.AddComponent<Animator>();
         lever.LeverIdentifier = Obj("LeverIdentifier", go.transform);
@@ -606,7 +613,8 @@ public class LevelBuilder
         return lever;
     }
 
-    /// <summary>The pistol boss on its waypoints; it steps on each of Sydetro's moves.</summary>
+    /// <summary>The pistol boss on its waypoints; it steps on each of Sydetro's moves, and its
+    /// AttackFwd clip fires the bullet (BulletColl) at Sydetro.</summary>
     public PistolBossAI AddPistolBoss(params GameObject[] waypoints)
     {
         GameObject go = Obj("PistolBoss", null, waypoints[0].transform.position);
@@ -615,11 +623,19 @@ public class LevelBuilder
         boss.VisionLine = go.AddComponent<LineRenderer>();
         boss.WayPoints = waypoints;
         boss.PistolBossAnimator = Animated(go);
+        boss.PistolBossAnimator.AddClip("AttackFwd", 1f, "Idle", new AnimationEvent(0.5f, "Fire"));
         boss.PlayerDetectionOrigin = Obj("PlayerDetectionOrigin", go.transform, new Vector3(0, 0.8f, 0));
         boss.RaycastOrigin = Obj("RaycastOrigin", go.transform, new Vector3(0, 0.8f, 0));
         boss.Sydetro = Sydetro.gameObject;
         boss.FireParticle = Obj("FireParticle", go.transform);
-        boss.bullet = Obj("Bullet", go.transform);
+        boss.bullet = Obj("Bullet", go.transform, new Vector3(0, 0.956f, 0.5f));
+        boss.bullet.SetActive(false);
+        boss.bullet.AddComponent<SphereCollider>().isTrigger = true;
+        boss.bullet.GetComponent<SphereCollider>().radius = 0.1f;
+        boss.bullet.AddComponent<Rigidbody>().isKinematic = true;
+        BulletColl shot = boss.bullet.AddComponent<BulletColl>();
+        shot.TargetPos = Sydetro.gameObject;
+        shot.CamEaseType = iTween.EaseType.linear;
         boss.VisionLinePar = new[] { Obj("VisionParticle0").AddComponent<ParticleSystem>(), Obj("VisionParticle1").AddComponent<ParticleSystem>() };
         boss.Speed = 3;
         boss.LineSpeed = 5;

@@ -40,6 +40,42 @@ public class BossTests : GameTest
     }
 
     [Fact]
+    public void TheRodBossCatchesSydetroSteppingInFrontOfIt()
+    {
+        LevelBuilder level = ToLevel(b =>
+        {
+            Row(b, 3, (0, 1));
+            b.AddSydetro(b.Nodes[(0, 1)]);
+            b.AddRodBoss(b.Nodes[(1, 0)]);
+            b.Finish();
+        });
+        StartPlay();
+        SwipeTo(UpLeft);
+        Assert.True(Host.RunUntil(() => RodBossAI.Instance.RodBossAnimator.Triggers.Contains("AttackNode1"), 2));
+        Assert.Contains("PunchDeath", level.Sydetro.animator.Triggers);
+        Assert.True(Host.RunUntil(() => PlayerPrefs.GetInt("EnergyBarVal") == 4, 3));
+        NoErrors();
+    }
+
+    [Fact]
+    public void ThePistolBossShootsSydetroWhenItSpotsHim()
+    {
+        LevelBuilder level = ToLevel(b =>
+        {
+            Row(b, 2, (1, 2), (2, 2));
+            b.AddSydetro(b.Nodes[(0, 0)]);
+            b.AddPistolBoss(b.Nodes[(1, 2)], b.Nodes[(2, 2)]);
+            b.Finish();
+        });
+        StartPlay();
+        SwipeTo(UpRight);
+        Assert.True(Host.RunUntil(() => PistolBossAI.Instance.PistolBossAnimator.Triggers.Contains("AttackFwd"), 2));
+        Assert.True(Host.RunUntil(() => level.Sydetro.animator.Triggers.Contains("PistolDeath"), 2));
+        Assert.True(Host.RunUntil(() => PlayerPrefs.GetInt("EnergyBarVal") == 4, 2));
+        NoErrors();
+    }
+
+    [Fact]
     public void TheBottleBossSpotsSydetroInFrontAndThrowsItsBottle()
     {
         LevelBuilder level = ToLevel(b =>
@@ -67,13 +103,15 @@ public class BossTests : GameTest
     }
 
     [Fact]
-    public void TheRunnerBossWakesOnItsTriggerAndFollowsSydetrosMoves()
+    public void TheRunnerBossWakesOnItsTriggerFollowsSydetrosMovesAndLeavesTheLevelWhenItFalls()
     {
         LevelBuilder level = ToLevel(b =>
         {
-            Row(b, 4, (1, 1));
+            Row(b, 5, (1, 1));
             b.AddSydetro(b.Nodes[(0, 0)]);
             b.AddRunner(b.Nodes[(1, 1)], b.Nodes[(0, 0)], b.Nodes[(1, 0)]);
+            b.AddCrumblingTile(b.Nodes[(2, 0)]);
+            b.AddExit(b.Nodes[(4, 0)]);
             b.Finish();
         });
         StartPlay();
@@ -86,9 +124,10 @@ public class BossTests : GameTest
         Host.Run(1.5f);
         AssertOn(level.Nodes[(1, 0)], runner, 0.2f);
         SwipeTo(UpRight);
-        Host.Run(1.5f);
-        AssertOn(level.Nodes[(2, 0)], runner, 0.2f);
-        AssertOn(level.Nodes[(3, 0)], level.Sydetro);
+        Assert.True(Host.RunUntil(() => !runner.gameObject.activeSelf, 3));
+        Assert.Contains("PitFall", runner.RunnerBossAnimator.Triggers);
+        SwipeTo(UpRight);
+        Assert.True(Host.RunUntil(() => SceneName == "_LevelSelection", 5));
         NoErrors();
     }
 }

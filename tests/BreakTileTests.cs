@@ -4,21 +4,25 @@ using Xunit;
 public class BreakTileTests : GameTest
 {
     [Fact]
-    public void PullingEveryLeverDropsThePistolBossIntoThePitAndCompletesTheLevel()
+    public void EachLeverPullsOnlyFromItsReachAndPullingEveryLeverDropsThePistolBossIntoThePit()
     {
         LevelBuilder level = ToLevel(b =>
         {
             b.Base(new Vector3(6, 9, 6), 0);
-            for (int i = 0; i < 3; i++)
-                b.Node(i, 0);
-            b.Node(2, 2);
+            b.Node(0, 0);
+            b.Node(1, 0);
+            b.Node(2, 3);
+            b.Node(3, 3);
             b.AddSydetro(b.Nodes[(0, 0)]);
-            b.AddPistolBoss(b.Nodes[(2, 2)], b.Nodes[(2, 0)]);
-            b.AddLever(new Vector3(1, 0, -3), b.Nodes[(2, 2)], 90);
-            b.AddLever(new Vector3(-1, 0, -3), b.Nodes[(2, 2)], 90);
+            b.AddPistolBoss(b.Nodes[(2, 3)], b.Nodes[(3, 3)]);
+            b.AddLever(new Vector3(1, 0, -3), b.Nodes[(2, 3)], b.Nodes[(0, 0)], 90);
+            b.AddLever(new Vector3(-1, 0, -3), b.Nodes[(3, 3)], b.Nodes[(1, 0)], 90);
             b.Finish();
         });
         StartPlay();
+        TapOn(level.Levers[1].gameObject);
+        Host.Run(1);
+        Assert.False(level.Levers[1].IsLeverPulled);
         TapOn(level.Levers[0].gameObject);
         Host.Run(1);
         Assert.True(level.Levers[0].IsLeverPulled);
@@ -27,6 +31,8 @@ public class BreakTileTests : GameTest
         Assert.Equal("_Level00", SceneName);
 
         Animator boss = PistolBossAI.Instance.PistolBossAnimator;
+        Move(UpRight);
+        TapOn(level.Levers[0].gameObject);
         TapOn(level.Levers[1].gameObject);
         Assert.True(Host.RunUntil(() => boss.Triggers.Contains("PitFall"), 3));
         Assert.True(level.Levers[1].BreakTile.transform.GetChild(0).GetComponent<BreakTileNew>().IsBroken);
@@ -65,6 +71,7 @@ public class BreakTileTests : GameTest
         Assert.True(tile.IsBroken);
         Assert.Contains("PitFall", level.Guards[0].CharAnimator.Triggers);
         Assert.False(level.Guards[0].PlayerDetectOrigin.activeSelf);
+        Assert.True(Host.RunUntil(() => !level.Guards[0].gameObject.activeSelf, 2));
         NoErrors();
     }
 

@@ -41,6 +41,8 @@ public class MenuTests : GameTest
         Host.Run(1);
         Assert.Equal(Menu.PageStatus.Menu, Menu.InPage);
         Assert.True(Menu.SydetroCharacter.activeSelf);
+        Host.Run(1.5f);
+        Assert.Equal(1f, Menu.ButtonPanel_M.GetComponent<CanvasGroup>().alpha, 3);
 
         Host.PressKey(KeyCode.Escape);
         Host.Run(1);
