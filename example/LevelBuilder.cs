@@ -630,8 +630,9 @@ public class LevelBuilder
         boss.FireParticle = Obj("FireParticle", go.transform);
         boss.bullet = Obj("Bullet", go.transform, new Vector3(0, 0.956f, 0.5f));
         boss.bullet.SetActive(false);
-        boss.bullet.AddComponent<SphereCollider>().isTrigger = true;
-        boss.bullet.GetComponent<SphereCollider>().radius = 0.1f;
+        SphereCollider shell = boss.bullet.AddComponent<SphereCollider>();
+        shell.isTrigger = true;
+        shell.radius = 0.1f;
         boss.bullet.AddComponent<Rigidbody>().isKinematic = true;
         BulletColl shot = boss.bullet.AddComponent<BulletColl>();
         shot.TargetPos = Sydetro.gameObject;
