@@ -5,9 +5,14 @@ public class AutoDestroyed : MonoBehaviour
     public float DeactivateTime;
 
     public bool OneTime;
+    bool Scheduled;
     // Use this for initialization
-    void Start() {
-        // Deactivates rather than destroys, DeactivateTime seconds after the first Start.
+    void OnEnable() {
+        // Deactivates rather than destroys, DeactivateTime seconds after each enable; with
+        // OneTime, after the first one only.
+        if (OneTime && Scheduled)
+            return;
+        Scheduled = true;
         Invoke("DeactiveThisObj", DeactivateTime);
         print("Starty");
     }

@@ -282,7 +282,7 @@ public class BottleBossAI : MonoBehaviour {
     {
         IsScanning = true;
         BottleBossAnimator.SetTrigger("LookRight");
-        StartCoroutine(RayCastAllDir(LeftDir, 0.5f));
+        StartCoroutine(RayCastAllDir(RightDir, 0.5f));
        
     }
     public void OnLookLeftComplete()

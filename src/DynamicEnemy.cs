@@ -135,8 +135,15 @@ public class DynamicEnemy : MonoBehaviour
         if (Abilities.CanAttack)
         {  
             CharAnimator.SetTrigger("AttackPunch");
-            SydetroMovement.Instance.CollResponse_PunchDeath(gameObject);            
-            SydetroMovement.Instance.IsMoving = true; // doing this to restrict sydetromovement
+            if (CaughtChar == 0)
+            {
+                SydetroMovement.Instance.CollResponse_PunchDeath(gameObject);            
+                SydetroMovement.Instance.IsMoving = true; // doing this to restrict sydetromovement
+            }
+            else
+            {
+                YamiMovement.Instance.CollResponse(gameObject);
+            }
         }
         else
         {

@@ -73,7 +73,7 @@ public class HintGeneration : MonoBehaviour
     void OnEnable()
     {
         IsMoved = true;
-        TMoves = Ival = 0;
+        TMoves = Ival = PlrMove = 0;
 
         IsSwitchDone = IsStuffDone = false;
         CurrStepIndex = 0;

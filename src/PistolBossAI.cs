@@ -125,8 +125,8 @@ public class PistolBossAI : MonoBehaviour
     }
 bool CheckIfSydetro()
     {
-        // Scans from the next waypoint at a fixed height of 0.8 rather than from the boss, so it
-        // checks what the boss would see after arriving.
+        // Scans from the waypoint the boss stands on at a fixed height of 0.8, so it checks what
+        // the boss sees after the hero's move.
         PlayerDetectionOrigin.transform.position = new Vector3(TargetObj.transform.position.x, 0.8f, TargetObj.transform.position.z);
         for (int index = 0; index < 4; index++)
         {
@@ -276,8 +276,8 @@ bool CheckIfSydetro()
             CurrIndex++;
         }
 
-        // If the hero is already visible from the next waypoint the boss stays and rescans here
-        // instead of walking.
+        // If the hero is already visible from the waypoint the boss stands on, the boss stays and
+        // rescans here instead of walking.
         if (CheckIfSydetro() == false)
         {
 

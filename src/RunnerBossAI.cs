@@ -81,7 +81,9 @@ public class RunnerBossAI : MonoBehaviour {
 	/// </summary>
 	void AssignTarget ()
 	{
-		TargetObj = SydetroMovement.Instance.GetCurrNode ();
+		// The opening walk to FirstNode is not retargeted.
+		if (DidFirstMovCompletd)
+			TargetObj = SydetroMovement.Instance.GetCurrNode ();
 	}
 #endregion MOVEMENT_IMLEMENTATIONS
     

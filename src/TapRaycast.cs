@@ -28,7 +28,7 @@ public class TapRaycast : MonoBehaviour
 				// enemy is moving.
 				if (Physics.Raycast(ray, out hit,Mathf.Infinity, LayerMaskk) && hit.collider.tag == "Node" && !EnemyMovInterface.Instance.GetEnemiesIsMoving())
 				{
-	                if (SydetroMovement.Instance != null && (!SydetroMovement.Instance.IsMoving || !SydetroMovement.Instance.IsMarbleTravelling) || YamiMovement.Instance != null && !YamiMovement.Instance.IsMoving)
+	                if (SydetroMovement.Instance != null && (!SydetroMovement.Instance.IsMoving && !SydetroMovement.Instance.IsMarbleTravelling) || YamiMovement.Instance != null && !YamiMovement.Instance.IsMoving)
 					{
 						IsTappingOnNode = true;
 						hit.collider.gameObject.GetComponent<NodeClicker>().NodeTapped();

@@ -174,13 +174,13 @@ public class YamiMovement : MonoBehaviour
 
     public void MoveDirectToNode(GameObject TargetNode)
     {
-        // Tap moves are dropped, not queued, while enemies or Sydetro are moving.
+        // Tap moves are dropped, not queued, while enemies, Sydetro or Yami herself are moving.
         if (EnemyMovInterface.Instance.GetEnemiesIsMoving())
         {
             return;
         }
 
-        if (SydetroMovement.Instance != null && SydetroMovement.Instance.IsMoving)
+        if (SydetroMovement.Instance != null && SydetroMovement.Instance.IsMoving || IsMoving)
         {
                 return;
         }

@@ -103,6 +103,26 @@ public class BossTests : GameTest
     }
 
     [Fact]
+    public void TheBottleBossLookingRightSpotsSydetroOnItsRight()
+    {
+        LevelBuilder level = ToLevel(b =>
+        {
+            Row(b, 4, (3, 1), (1, 1), (1, 2));
+            b.AddSydetro(b.Nodes[(3, 0)]);
+            b.AddBottleBoss(b.Nodes[(1, 1)], b.Nodes[(1, 2)]);
+            b.Finish();
+        });
+        StartPlay();
+        BottleBossAI boss = BottleBossAI.Instance;
+        SwipeTo(DownRight);
+        Assert.True(Host.RunUntil(() => boss.BottleBossAnimator.Triggers.Contains("LookRight"), 2));
+        Assert.True(Host.RunUntil(() => boss.ShouldAttackSydetro, 1));
+        Assert.Contains("BottleThrow", boss.BottleBossAnimator.Triggers);
+        Assert.True(Host.RunUntil(() => level.Sydetro.animator.Triggers.Contains("Death"), 2));
+        NoErrors();
+    }
+
+    [Fact]
     public void TheRunnerBossWakesOnItsTriggerFollowsSydetrosMovesAndLeavesTheLevelWhenItFalls()
     {
         LevelBuilder level = ToLevel(b =>

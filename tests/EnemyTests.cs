@@ -35,6 +35,29 @@ public class EnemyTests : GameTest
     }
 
     [Fact]
+    public void AnAttackingGuardThatSeesYamiCatchesHerAndLeavesSydetroBe()
+    {
+        LevelBuilder level = ToLevel(b =>
+        {
+            Row(b, (0, 2), (1, 2), (2, 2), (2, 3));
+            b.AddYami(b.Nodes[(0, 2)]);
+            b.AddSwitch();
+            b.AddGuard(true, b.Nodes[(2, 3)], b.Nodes[(2, 2)]).IsStatic = true;
+            b.Finish();
+        });
+        StartPlay();
+        GamePlayUIManager.Instance.Yami();
+        Host.Run(0.2f);
+        Move(UpRight);
+        SwipeTo(UpRight);
+        Assert.True(Host.RunUntil(() => level.Yami.animator.Triggers.Contains("StaticColliResp"), 2));
+        Assert.Contains("AttackPunch", level.Guards[0].CharAnimator.Triggers);
+        Assert.DoesNotContain("PunchDeath", level.Sydetro.animator.Triggers);
+        Assert.True(Host.RunUntil(() => PlayerPrefs.GetInt("EnergyBarVal") == 4, 3));
+        NoErrors();
+    }
+
+    [Fact]
     public void AStaticNpcWakesOnItsTriggerStepsWithSydetroAndFailsTheLevelOnContact()
     {
         LevelBuilder level = ToLevel(b =>

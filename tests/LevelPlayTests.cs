@@ -29,6 +29,9 @@ public class LevelPlayTests : GameTest
         TapOn(level.Nodes[(2, 0)]);
         Assert.Contains("ThrowMarble", level.Sydetro.animator.Triggers);
         AssertOn(level.Nodes[(1, 0)], level.Sydetro);
+        Assert.True(Host.RunUntil(() => level.Sydetro.IsMarbleTravelling, 2));
+        TapOn(level.Nodes[(0, 0)]);
+        Assert.Same(level.Nodes[(1, 0)], level.Sydetro.GetCurrNode_VG());
         Assert.True(Host.RunUntil(() => level.Guards[0].IsDistracted, 4));
         Assert.Same(level.Nodes[(2, 0)], MarbleCollision.Instance.CurrNod);
         Host.Run(1.5f);

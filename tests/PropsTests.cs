@@ -116,6 +116,7 @@ public class PropsTests : GameTest
         LevelBuilder level = ToLevel(Props);
         SystemInfo.systemMemorySize = 2048;
         Host.Run(0.1f);
+        GameObject splash = Find("Splash");
         Assert.Equal(LightShadows.None, Find("Sun").GetComponent<Light>().shadows);
         Assert.Null(Find("HighEndOnly"));
         Assert.Equal(1, PlayerPrefs.GetInt("HiddObjCurrCount"));
@@ -127,6 +128,9 @@ public class PropsTests : GameTest
         Host.Run(0.6f);
         Assert.Null(Find("EnemyFx"));
         Assert.Null(Find("Splash"));
+        splash.SetActive(true);
+        Host.Run(0.6f);
+        Assert.False(splash.activeSelf);
         PlayerParticles player = Find("PlayerFx").GetComponent<PlayerParticles>();
         Assert.Same(player.MaterialToChange, player.ObjToChange.material);
         Assert.True(player.ObjToChange.material.GetFloat("_DissolvePower") > 0.9f);
