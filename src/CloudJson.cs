@@ -47,7 +47,7 @@ public class CloudJson : MonoBehaviour {
     public void DecodeJsonDataFromCloud(string JsonFromCloud)
     {
         // Each call replaces the previous decoded data.
-        FrmCloudData_Json = JsonUtility.FromJson<GameProgressDataTest>(JsonFromCloud);
+        FrmCloudData_Json = string.IsNullOrWhiteSpace(JsonFromCloud) ? new GameProgressDataTest() : JsonUtility.FromJson<GameProgressDataTest>(JsonFromCloud);
         print(FrmCloudData_Json.TotLevelPlayed);
         print(FrmCloudData_Json.TotTokens);
      
@@ -55,6 +55,7 @@ public class CloudJson : MonoBehaviour {
 
 }
 
+[System.Serializable]
 public class GameProgressDataTest
 {
     public int TotLevelPlayed;

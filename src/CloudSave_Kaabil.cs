@@ -313,19 +313,21 @@ public class CloudSave_Kaabil : MonoBehaviour
     {
         int tempToken = 0;
         int tempLevel = 0;
+        bool upload = false;
         tempToken = PlayerPrefs.GetInt("Tokens");
         tempLevel = PlayerPrefs.GetInt("LevelNumber");
 
-        FrmCloudData_Json = JsonUtility.FromJson<GameProgressData>(JsonFromCloud);
+        // A blank snapshot, as ClearCloudData writes, reads as no progress: level 0 and 0 tokens.
+        FrmCloudData_Json = string.IsNullOrWhiteSpace(JsonFromCloud) ? new GameProgressData() : JsonUtility.FromJson<GameProgressData>(JsonFromCloud);
 
         // Whichever side is higher wins: a higher local count pushes local data up, otherwise the
         // cloud value overwrites local. Example: local 30 tokens, cloud 25 uploads; local 10,
         // cloud 25 sets 25.
         if (tempToken > FrmCloudData_Json.TotTokens)
         {
-            // Tokens and level are compared separately, so both comparisons can each trigger an
-            // upload of the full local data.
-            SendToCloud();
+            // Tokens and level are compared separately; the local data is uploaded once, after
+            // both are merged, so the upload carries the higher level and token count.
+            upload = true;
         }
         else
         {
@@ -334,7 +336,7 @@ public class CloudSave_Kaabil : MonoBehaviour
 
         if (tempLevel > FrmCloudData_Json.TotLevelPlayed)
         {
-            SendToCloud();
+            upload = true;
         }
         else
         {
@@ -348,6 +350,11 @@ public class CloudSave_Kaabil : MonoBehaviour
                 PlayerPrefs.SetInt("LevelNumber", 1);
             }
            
+        }
+
+        if (upload)
+        {
+            SendToCloud();
         }
 
         UnityEngine.MonoBehaviour.print("FrmCloudData_Json.TotLevelPlayed............." + FrmCloudData_Json.TotLevelPlayed);

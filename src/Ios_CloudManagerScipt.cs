@@ -87,7 +87,8 @@ public class Ios_CloudManagerScipt : MonoBehaviour {
 
     void OnCloudDataReceivedAction(iCloudData data)
     {
-        if (!data.IsEmpty)
+        // A blank value, as ClearCloudData writes, holds no progress to take.
+        if (!data.IsEmpty && !string.IsNullOrWhiteSpace(data.stringValue))
         {
             GetandSetGameProgressDataFromCloud(data.stringValue);
         }

@@ -73,7 +73,7 @@ public class ServicesTests : GameTest
     }
 
     [Fact]
-    public void HigherLocalProgressIsSentUpOverTheCloudSave()
+    public void TheHigherCountOfEitherSideIsKeptOnBothAndABlankCloudSaveKeepsTheLocalProgress()
     {
         GooglePlaySavedGamesManager.Instance.CreateNewSnapshot("Kaabil", "saved", null, "{\"TotLevelPlayed\":6,\"TotTokens\":120}", 0);
         PlayerPrefs.SetInt("Tokens", 300);
@@ -82,7 +82,37 @@ public class ServicesTests : GameTest
         Assert.Equal(300, PlayerPrefs.GetInt("Tokens"));
         Assert.Equal(9, PlayerPrefs.GetInt("LevelNumber"));
         Assert.Equal("{\"TotLevelPlayed\":9,\"TotTokens\":300}", Saved());
+
+        GooglePlaySavedGamesManager.Instance.CreateNewSnapshot("Kaabil", "saved", null, "{\"TotLevelPlayed\":12,\"TotTokens\":100}", 0);
+        CloudSave_Kaabil.Instance.TakeFromCloud();
+        Assert.Equal(12, PlayerPrefs.GetInt("LevelNumber"));
+        Assert.Equal("{\"TotLevelPlayed\":12,\"TotTokens\":300}", Saved());
+
+        CloudSave_Kaabil.Instance.ClearCloudData();
+        CloudSave_Kaabil.Instance.TakeFromCloud();
+        Assert.Equal(300, PlayerPrefs.GetInt("Tokens"));
+        Assert.Equal(12, PlayerPrefs.GetInt("LevelNumber"));
+        Assert.Equal("{\"TotLevelPlayed\":12,\"TotTokens\":300}", Saved());
         NoErrors();
+    }
+
+    [Fact]
+    public void ABlankICloudSaveKeepsTheLocalProgressAndCloudJsonReadsItForTheUpload()
+    {
+        PlayerPrefs.SetInt("LevelNumber", 4);
+        PlayerPrefs.SetInt("Tokens", 30);
+        Ios_CloudManagerScipt iCloud = new GameObject("iCloud").AddComponent<Ios_CloudManagerScipt>();
+        iCloud.ClearCloudData();
+        iCloud.LoadSavedGames();
+        Assert.Equal(4, PlayerPrefs.GetInt("LevelNumber"));
+        NoErrors();
+
+        CloudJson cloudJson = new GameObject("CloudJson").AddComponent<CloudJson>();
+        cloudJson.SendToCloud();
+        Assert.Equal(4, cloudJson.ToCloudData.TotLevelPlayed);
+        Assert.Equal(30, cloudJson.ToCloudData.TotTokens);
+        cloudJson.DecodeJsonDataFromCloud("");
+        Assert.Equal(0, cloudJson.FrmCloudData_Json.TotTokens);
     }
 
     [Fact]
