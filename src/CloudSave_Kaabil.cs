@@ -255,6 +255,8 @@ public class CloudSave_Kaabil : MonoBehaviour
 
     public void TakeFromCloud()
     {
+        // Removed first, so a subscription left from Start is not doubled.
+        GooglePlaySavedGamesManager.ActionGameSaveLoaded -= ActionGameSaveLoaded;
         GooglePlaySavedGamesManager.ActionGameSaveLoaded += ActionGameSaveLoaded;
         GooglePlaySavedGamesManager.Instance.LoadSpanshotByName("Kaabil");
     }

@@ -34,6 +34,11 @@ public class ContestChecker : MonoBehaviour {
     {
         WWW hs_get = new WWW(url);
         yield return hs_get;
+        // A failed download keeps the flag stored before.
+        if (hs_get.error != null)
+        {
+            yield break;
+        }
 
         XmlDocument doc = new XmlDocument();
         // A null resolver keeps the parser from fetching external DTDs or entities.

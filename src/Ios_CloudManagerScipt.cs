@@ -103,6 +103,7 @@ public class Ios_CloudManagerScipt : MonoBehaviour {
     void OnDestroy() {
 		iCloudManager.OnCloudInitAction -= OnCloundInitAction;
 		iCloudManager.OnCloudDataReceivedAction -= OnCloudDataReceivedAction;
+		iCloudManager.OnStoreDidChangeExternally -= HandleOnStoreDidChangeExternally;
 	}
 
 }
