@@ -21,13 +21,13 @@ public class FlipLevelButtons : MonoBehaviour
     {
 		if(IsFlip == true)
         {
-            // eulerAngles.y runs from 0 to 360, so an angle of 1 or less turns the rotation
-            // positive again.
-            if(transform.eulerAngles.y <= 1 || transform.eulerAngles.y >= 360)
+            // eulerAngles.y runs from 0 to 360, so an angle of 1 or less, or one that stepped
+            // below 0 and reads near 360, turns the rotation positive again.
+            if(transform.eulerAngles.y <= 1 || transform.eulerAngles.y >= 270)
                 SignFactor = 1;
             // At 90 degrees the sprite toggles between lock and image and the rotation reverses,
             // giving a back-and-forth flip of TimeFactor degrees per frame.
-            if (transform.eulerAngles.y >= 90)
+            else if (transform.eulerAngles.y >= 90)
             {
                 SignFactor = -1;
                 if (GetComponent<UnityEngine.UI.Image>().sprite != Lock_Spr)

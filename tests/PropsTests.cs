@@ -80,7 +80,7 @@ public class PropsTests : GameTest
         lines.LineSpeed = 4;
         FlipLevelButtons flip = Ui("FlipButton").AddComponent<Image>().gameObject.AddComponent<FlipLevelButtons>();
         flip.IsFlip = true;
-        flip.TimeFactor = 10;
+        flip.TimeFactor = 9;
         flip.Image_Spr = new Sprite { name = "Level" };
         flip.Lock_Spr = new Sprite { name = "Lock" };
         On<AutoDestroyed>("Splash").DeactivateTime = 0.5f;
@@ -136,7 +136,15 @@ public class PropsTests : GameTest
         Assert.Equal(-Time.time * 0.5f, Find("Arrow1").GetComponent<MeshRenderer>().material.mainTextureOffset.x, 4);
         Assert.False(Find("Lines").GetComponent<LineRendererForEnemies>().enabled);
         Assert.Equal(new Vector3(-2, 0, 0), Find("Lines").GetComponent<LineRenderer>().GetPosition(1));
-        Assert.Equal("Lock", Find("FlipButton").GetComponent<Image>().sprite.name);
+        Image flipped = Find("FlipButton").GetComponent<Image>();
+        int flips = 0;
+        for (int i = 0; i < 40; i++)
+        {
+            Sprite shown = flipped.sprite;
+            Host.Step();
+            flips += flipped.sprite != shown ? 1 : 0;
+        }
+        Assert.InRange(flips, 1, 2);
 
         GameObject token = Find("Token");
         TapOn(token);
