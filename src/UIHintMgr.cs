@@ -106,7 +106,10 @@ public class UIHintMgr : MonoBehaviour
             TurnOffHintNA_UI(true);
         }
         // Refreshes the coin count on both paths.
-        TotalTokenCnt.text = TokenManager.Instance.GetTotTokens().ToString();
+        if(TokenManager.Instance != null)
+        {
+            TotalTokenCnt.text = TokenManager.Instance.GetTotTokens().ToString();
+        }
     }
     public void HintActDeact(bool status)
     {

@@ -129,6 +129,10 @@ public class LevelPlayTests : GameTest
         Assert.False(hint.HintObject.activeSelf);
         Assert.True(level.Hints.UI_Hint.activeSelf);
         Assert.Equal(0, PlayerPrefs.GetInt("HintClick"));
+
+        TokenManager.Instance = null;
+        Assert.True(Host.Click("UseHints"));
+        Assert.Equal(1, PlayerPrefs.GetInt("HintClick"));
         NoErrors();
     }
 
