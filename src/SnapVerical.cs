@@ -248,8 +248,9 @@ public class SnapVerical : MonoBehaviour, IBeginDragHandler, IEndDragHandler, ID
         SetPageSelection(GetNearestPage());
         _dragging = false;
         ScaleChngeTime = 2;
-        // Restores scrolling that OnDrag may have turned off at the last item.
-        _scrollRectComponent.horizontal = true;
+        // Restores the scroll direction set up at Start, which OnDrag may have turned off at the
+        // last item.
+        _scrollRectComponent.horizontal = _horizontal;
 
         if (SoundManager.SharedInstance != null)
         {

@@ -131,6 +131,8 @@ public class MenuTests : GameTest
         Host.Drag(picker.gameObject, new Vector2(0, 100));
         Host.Run(1);
         Assert.Equal(2, Sydetro.MatToChange);
+        Host.Drag(picker.gameObject, new Vector2(40, 0));
+        Assert.Equal(0f, ((RectTransform)picker.GetComponent<ScrollRect>().content).anchoredPosition.x);
         Assert.Same(Sydetro.WatchSpr[0], Sydetro.TextureButtons[0].transform.GetChild(0).GetComponent<Image>().sprite);
 
         var right = new Vector2[100];
