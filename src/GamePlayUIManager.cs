@@ -797,7 +797,7 @@ public class GamePlayUIManager : MonoBehaviour
 		{
 			CurrentLevel++;
 
-			PlayerPrefs.SetInt("CurrLvl", CurrentLevel);
+			PlayerPrefs.SetInt("CurrLvl", CurrentLevel - 1);
 		}
         PlayerPrefs.SetInt("ShowObjective", 0);
 		StartCoroutine(LoadScenes(SceneManager.GetActiveScene().buildIndex + 1));

@@ -136,6 +136,22 @@ public class LevelPlayTests : GameTest
         NoErrors();
     }
 
+    [Fact]
+    public void NextLevelOnTheCompletePanelStartsTheFollowingLevelUnderItsOwnNumber()
+    {
+        Host.AddScene("_Level01", () => new LevelBuilder().FirstLevel());
+        PlayerPrefs.SetInt("LevelNumber", 2);
+        ToLevel();
+        StartPlay();
+        GamePlayUIManager.Instance.LvlCmpltePanel.SetActive(true);
+        Assert.True(Host.Click("NextLevel"));
+        Assert.True(Host.RunUntil(() => SceneName == "_Level01", 3));
+        Host.Step();
+        Assert.Equal(1, PlayerPrefs.GetInt("CurrLvl"));
+        Assert.Equal(2, GamePlayUIManager.Instance.CurrentLevel);
+        NoErrors();
+    }
+
     static float PopupY => GamePlayUIManager.Instance.ObjectivePopup.transform.position.y;
 
     [Fact]
