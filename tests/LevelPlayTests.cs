@@ -132,6 +132,26 @@ public class LevelPlayTests : GameTest
         Assert.False(hint.HintObject.activeSelf);
         Assert.True(level.Hints.UI_Hint.activeSelf);
         Assert.Equal(0, PlayerPrefs.GetInt("HintClick"));
+
+        TokenManager.Instance = null;
+        Assert.True(Host.Click("UseHints"));
+        Assert.Equal(1, PlayerPrefs.GetInt("HintClick"));
+        NoErrors();
+    }
+
+    [Fact]
+    public void NextLevelOnTheCompletePanelStartsTheFollowingLevelUnderItsOwnNumber()
+    {
+        Host.AddScene("_Level01", () => new LevelBuilder().FirstLevel());
+        PlayerPrefs.SetInt("LevelNumber", 2);
+        ToLevel();
+        StartPlay();
+        GamePlayUIManager.Instance.LvlCmpltePanel.SetActive(true);
+        Assert.True(Host.Click("NextLevel"));
+        Assert.True(Host.RunUntil(() => SceneName == "_Level01", 3));
+        Host.Step();
+        Assert.Equal(1, PlayerPrefs.GetInt("CurrLvl"));
+        Assert.Equal(2, GamePlayUIManager.Instance.CurrentLevel);
         NoErrors();
     }
 
