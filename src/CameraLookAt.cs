@@ -39,7 +39,7 @@ public class CameraLookAt : MonoBehaviour {
         ShouldRot = true;
     }
 	
-    void FixedUpdate()
+    void Update()
     {
         if (Input.GetKeyDown(KeyCode.Backspace))
         {
@@ -49,7 +49,8 @@ public class CameraLookAt : MonoBehaviour {
         }
         if (ShouldRot)
         {
-            this.transform.eulerAngles = Vector3.Lerp(this.transform.eulerAngles, Source.transform.eulerAngles, Time.deltaTime * Speed);
+            // Eased as rotations, so the camera turns the short way round.
+            this.transform.rotation = Quaternion.Slerp(this.transform.rotation, Source.transform.rotation, Time.deltaTime * Speed);
         }
         // Easing stops once the Euler angles are within 0.2 of the goal.
         if (Vector3.Distance(this.transform.eulerAngles, Source.transform.eulerAngles) < 0.2f)

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Runs in the editor and hands out object numbers from a counter that one shared PlayerPrefs key
-/// keeps across levels.
+/// keeps across levels. In play the numbers already given stay as they are.
 /// </summary>
 [ExecuteInEditMode]
 public class HiddenObjcountAdder : MonoBehaviour
@@ -15,6 +15,8 @@ public class HiddenObjcountAdder : MonoBehaviour
     // Use this for initialization
     void Start()
     {       
+        if (Application.isPlaying)
+            return;
         CurrLevelNo = UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex;
         CurrLevelNo = CurrLevelNo - 2;
         HiddObjCurrCount = PlayerPrefs.GetInt("HiddObjCurrCount");

@@ -98,10 +98,11 @@ public class HintGeneration : MonoBehaviour
              
             
             // A switch or stuff step was pending and a swipe came instead of the expected tap, so
-            // the hint is abandoned.
+            // the hint is abandoned and this swipe goes no further into it.
             if (IsSwitchDone || IsStuffDone)
             {
                 TappedOnWrongNode();
+                return;
             }
                 
             

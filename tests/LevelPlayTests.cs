@@ -140,6 +140,28 @@ public class LevelPlayTests : GameTest
     }
 
     [Fact]
+    public void ARightSwipeWhileTheHintsSwitchTapIsPendingEndsTheHintWithTheSwitchOff()
+    {
+        PlayerPrefs.SetInt("HintClick", 1);
+        LevelBuilder level = ToLevel(b =>
+        {
+            b.FirstLevel();
+            HintGeneration steps = b.Hints.HintManager.GetComponent<HintGeneration>();
+            steps.IsSwitch = true;
+            steps.Swiches = new[] { 0, 1, 0, 0 };
+        });
+        StartPlay();
+        HintGeneration hint = level.Hints.HintManager.GetComponent<HintGeneration>();
+        Move(UpRight);
+        Assert.True(level.Hints.UISwitch.activeSelf);
+        SwipeTo(UpRight);
+        Host.Run(0.2f);
+        Assert.False(hint.gameObject.activeSelf);
+        Assert.False(level.Hints.UISwitch.activeSelf);
+        NoErrors();
+    }
+
+    [Fact]
     public void NextLevelOnTheCompletePanelStartsTheFollowingLevelUnderItsOwnNumber()
     {
         Host.AddScene("_Level01", () => new LevelBuilder().FirstLevel());

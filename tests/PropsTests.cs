@@ -113,13 +113,14 @@ public class PropsTests : GameTest
     public void TheLevelsPropsAndEffectsRunOnTheirOwn()
     {
         SystemInfo.systemMemorySize = 512;
+        PlayerPrefs.SetInt("HiddObjCurrCount", 5);
         LevelBuilder level = ToLevel(Props);
         SystemInfo.systemMemorySize = 2048;
         Host.Run(0.1f);
         GameObject splash = Find("Splash");
         Assert.Equal(LightShadows.None, Find("Sun").GetComponent<Light>().shadows);
         Assert.Null(Find("HighEndOnly"));
-        Assert.Equal(1, PlayerPrefs.GetInt("HiddObjCurrCount"));
+        Assert.Equal(5, PlayerPrefs.GetInt("HiddObjCurrCount"));
         Assert.NotNull(Find("HidObj_1_0"));
         Assert.True(Find("Hit").GetComponent<ParticleSystem>().isPlaying);
         Assert.Contains(SoundManager.SharedInstance.m_ptrSounds, s => s.name == "Hit_sfx");
@@ -187,7 +188,10 @@ public class PropsTests : GameTest
         Assert.Equal(1f, wave.GrowRadius);
 
         SwipeTo(UpRight);
-        Host.Run(1.5f);
+        Assert.True(Host.RunUntil(() => Find("LookCamera").GetComponent<CameraLookAt>().ShouldRot, 1.5f));
+        Host.Run(0.1f);
+        Assert.InRange(Find("LookCamera").transform.eulerAngles.y, 220f, 360f);
+        Host.Run(1.4f);
         Assert.True(Find("Flower").GetComponent<BoxCollider>().enabled);
         Assert.True(Find("FlowerParticle").activeSelf);
         Assert.InRange(Find("LookCamera").transform.eulerAngles.y, 218f, 222f);

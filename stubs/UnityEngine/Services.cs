@@ -131,6 +131,8 @@ namespace UnityEngine
         public static string loadedLevelName => SceneManagement.SceneManager.GetActiveScene().name;
         public static readonly List<string> OpenedURLs = new List<string>();
         public static bool QuitRequested { get; private set; }
+        /// <summary>The host always runs the game, never the editor.</summary>
+        public static bool isPlaying => true;
 
         public static void OpenURL(string url)
         {
