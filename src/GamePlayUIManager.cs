@@ -828,7 +828,9 @@ public class GamePlayUIManager : MonoBehaviour
 	//custome methodd to load a scene
 	IEnumerator LoadScenes(int SceneNo)
 	{
-		// The two-second wait lets the fade play before the scene changes.
+		// The two-second wait lets the fade play before the scene changes. Time runs again first,
+		// since the settings tray's level selection and retry and the hint can be pressed while paused.
+		Time.timeScale = 1;
 		if (Fading.F_instance != null)
 		{
 			Fading.F_instance.FadeFactor = 0.5f;

@@ -235,6 +235,19 @@ public class LevelPlayTests : GameTest
         Assert.True(Host.Click("Pause"));
         Assert.True(Host.Click("Home"));
         Assert.True(Host.RunUntil(() => SceneName == "_MainPage04", 3));
+
+        Assert.True(Host.Click("Play"));
+        Assert.True(Host.RunUntil(() => SceneName == "_LevelSelection", 5));
+        Host.Run(0.5f);
+        Assert.True(Host.Click("Level1"));
+        Assert.True(Host.RunUntil(() => SceneName == "_Level00", 5));
+        StartPlay();
+        Assert.True(Host.Click("Pause"));
+        Assert.True(Host.Click("Settings"));
+        Host.Run(0.6f);
+        Assert.True(Host.Click("LvlSelctn_GP"));
+        Assert.True(Host.RunUntil(() => SceneName == "_LevelSelection", 3));
+        Assert.Equal(1f, Time.timeScale);
         NoErrors();
     }
 
