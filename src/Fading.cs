@@ -64,11 +64,7 @@ public class Fading : MonoBehaviour
     public void StartFadeInAndOut()
     {
 		IsFade = true;
-        if (SoundManager.SharedInstance != null)
-        {
-            // The sound plays here and again in StartFadingIn, so it plays twice.
-            SoundManager.SharedInstance.PlayClip("Fading_Sfx", 0.4f);
-        }
+        // StartFadingIn plays the fade sound.
         StartFadingIn();
     }
     public void StartFadingOut()

@@ -206,10 +206,12 @@ public class SelectionScript : MonoBehaviour
             return;
         }
 
-        // The handler is added just before the video and removed inside itself, so each shown
-        // video adds at most one reward.
+        // The handler is added just before the video, once even if the button is tapped again
+        // before the video closes, and removed inside itself, so each shown video adds at most
+        // one reward.
         if (Supersonic.Agent.isRewardedVideoAvailable())
         {
+            SupersonicEvents.onRewardedVideoAdClosedEvent -= RewardedVideoAdClosedEvent_Tokens;
             SupersonicEvents.onRewardedVideoAdClosedEvent += RewardedVideoAdClosedEvent_Tokens;
             Supersonic.Agent.showRewardedVideo();
         }
@@ -247,6 +249,7 @@ public class SelectionScript : MonoBehaviour
 
         if (Supersonic.Agent.isRewardedVideoAvailable())
         {
+            SupersonicEvents.onRewardedVideoAdClosedEvent -= RewardedVideoAdClosedEvent;
             SupersonicEvents.onRewardedVideoAdClosedEvent += RewardedVideoAdClosedEvent;
             Supersonic.Agent.showRewardedVideo();
         }
@@ -421,11 +424,11 @@ public class SelectionScript : MonoBehaviour
     }
 
     /// <summary>
-    /// This adds five energy units and closes the out-of-energy panel.
+    /// This adds five energy units, up to the bar's 5, and closes the out-of-energy panel.
     /// </summary>
     public void WatchVideo()
     {
-        EnergyBarValue += 5;
+        EnergyBarValue = Mathf.Clamp(EnergyBarValue + 5, 0, 5);
         PlayerPrefs.SetInt("EnergyBarVal", EnergyBarValue);
         UpdateEnergyBar(EnergyBarValue);
         ShowOutOfEnergyPanel(false);

@@ -214,6 +214,7 @@ public class UIHintMgr : MonoBehaviour
             if(TokenManager.Instance != null)
             {
                 TokenManager.Instance.DeductTokens(OneHintReq_Tokens);
+                TotalTokenCnt.text = TokenManager.Instance.GetTotTokens().ToString();
             }
             TurnOffHintNA_UI(false);
             // HintClick opens this popup when no hints are left, so the bought hint sets the count
