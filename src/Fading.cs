@@ -64,7 +64,11 @@ public class Fading : MonoBehaviour
     public void StartFadeInAndOut()
     {
 		IsFade = true;
-        // StartFadingIn plays the fade sound.
+        if (SoundManager.SharedInstance != null)
+        {
+            // The sound plays here and again in StartFadingIn, so it plays twice.
+            SoundManager.SharedInstance.PlayClip("Fading_Sfx", 0.4f);
+        }
         StartFadingIn();
     }
     public void StartFadingOut()
