@@ -258,11 +258,8 @@ public class LevelPlayTests : GameTest
         Assert.True(Host.Click("Home"));
         Assert.True(Host.RunUntil(() => SceneName == "_MainPage04", 3));
 
-        Assert.True(Host.Click("Play"));
-        Assert.True(Host.RunUntil(() => SceneName == "_LevelSelection", 5));
-        Host.Run(0.5f);
-        Assert.True(Host.Click("Level1"));
-        Assert.True(Host.RunUntil(() => SceneName == "_Level00", 5));
+        PlayFromMenu();
+        SelectLevel1();
         StartPlay();
         Assert.True(Host.Click("Pause"));
         Assert.True(Host.Click("Settings"));

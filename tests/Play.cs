@@ -37,10 +37,16 @@ public abstract class GameTest : IDisposable
         Host.Run(1);
     }
 
-    /// <summary>From the menu's Play to the level selection.</summary>
+    /// <summary>Starts the game and goes from the menu's Play to the level selection.</summary>
     protected static void ToLevelSelection()
     {
         ToMenu();
+        PlayFromMenu();
+    }
+
+    /// <summary>From the menu's Play to the level selection.</summary>
+    protected static void PlayFromMenu()
+    {
         Assert.True(Host.Click("Play"));
         Assert.True(Host.RunUntil(() => SceneName == "_LevelSelection", 5));
         Host.Run(0.5f);
@@ -51,6 +57,12 @@ public abstract class GameTest : IDisposable
     {
         Scenes.Level = build;
         ToLevelSelection();
+        return SelectLevel1();
+    }
+
+    /// <summary>Level1 on the level selection, into "_Level00".</summary>
+    protected static LevelBuilder SelectLevel1()
+    {
         Assert.True(Host.Click("Level1"));
         Assert.True(Host.RunUntil(() => SceneName == "_Level00", 5));
         return Scenes.Built;
