@@ -651,11 +651,11 @@ public class Menu : MonoBehaviour, IBeginDragHandler, IDragHandler
        
         float ObjectPos;
 
-        Vector3 Camposition = ButtonPanel_M.transform.parent.GetComponent<RectTransform>().position;
+        Vector3 CanvasPosition = ButtonPanel_M.transform.parent.GetComponent<RectTransform>().position;
 
         // The share buttons slide along X by a quarter of the canvas height, in the opposite
         // direction.
-        ObjectPos = -(Camposition.y) / 4;
+        ObjectPos = -(CanvasPosition.y) / 4;
 
         float Fb_MenuPosX = Fb_Menu.GetComponent<RectTransform>().transform.position.x;
         // Opening makes YouTube visible first, and the tween that ends on Fb_Menu passes

@@ -170,13 +170,13 @@ public class RodBossAI : MonoBehaviour {
 			if (Physics.Raycast (TargetObj.transform.position, AllDirections [i], out Hitt,2.2f,LayerMaskk1)) {
 
 				if (Hitt.collider.gameObject.tag == "Node") {
-					RaycastHit tempHi;
-					if (Physics.Raycast (Hitt.collider.gameObject.transform.position, AllDirections [i], out tempHi,2.2f,LayerMaskk1)) {
+					RaycastHit nextHit;
+					if (Physics.Raycast (Hitt.collider.gameObject.transform.position, AllDirections [i], out nextHit,2.2f,LayerMaskk1)) {
 
-						if (tempHi.collider.gameObject.tag == "Node") {
-							DetectedNodes.Add (tempHi.collider.gameObject);
+						if (nextHit.collider.gameObject.tag == "Node") {
+							DetectedNodes.Add (nextHit.collider.gameObject);
 							DetectedNodesPOS.Add (new Vector3 (TargetObj.transform.position.x, -0.55f, TargetObj.transform.position.z));
-							DetectedNodesPOS.Add (new Vector3 (tempHi.collider.gameObject.transform.position.x, -0.5f, tempHi.collider.gameObject.transform.position.z));
+							DetectedNodesPOS.Add (new Vector3 (nextHit.collider.gameObject.transform.position.x, -0.5f, nextHit.collider.gameObject.transform.position.z));
 
 						} else {
 							DetectedNodesPOS.Add (new Vector3 (TargetObj.transform.position.x, -0.55f, TargetObj.transform.position.z));

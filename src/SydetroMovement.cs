@@ -363,7 +363,7 @@ public class SydetroMovement : MonoBehaviour
                 animator.SetTrigger("InvalidMove");
             }
         }
-        else if (Physics.Raycast(transform.position, Dir, out HitEnemyDetction, 1 * 1.5f, LayerMaskk))
+        else if (Physics.Raycast(transform.position, Dir, out HitEnemyDetction, 1.5f, LayerMaskk))
         {
             Vector3 LookDir = HitEnemyDetction.collider.gameObject.transform.position - transform.position;
             transform.rotation = Quaternion.LookRotation(LookDir);
@@ -676,12 +676,12 @@ public class SydetroMovement : MonoBehaviour
         }
     }
 
-    void Dissst()
+    void CamDistance()
     {
-        float dissX, dissY, dissZ;
-        dissX = MainCamera.transform.position.x - transform.position.x;
-        dissY = MainCamera.transform.position.y - transform.position.y;
-        dissZ = MainCamera.transform.position.z - transform.position.z;
+        float distX, distY, distZ;
+        distX = MainCamera.transform.position.x - transform.position.x;
+        distY = MainCamera.transform.position.y - transform.position.y;
+        distZ = MainCamera.transform.position.z - transform.position.z;
     }
 
 

@@ -12,8 +12,7 @@ public class TextureOffset : MonoBehaviour
         // Children are collected once, so children added later do not scroll.
         for (int i = 0; i < transform.childCount; i++)
         {
-            GameObject obb = transform.GetChild(i).gameObject;
-            ArroList.Add(obb);
+            ArroList.Add(transform.GetChild(i).gameObject);
         }
     }
 

@@ -10,25 +10,25 @@ public class VisionGaurdAI : MonoBehaviour
 	{
 		add
 		{
-			VisionGaurdJustReachedDel visionGaurdJustReachedDel = VisionGaurdAI.vgJustReachedHandlers;
-			VisionGaurdJustReachedDel visionGaurdJustReachedDel2;
+			VisionGaurdJustReachedDel current = VisionGaurdAI.vgJustReachedHandlers;
+			VisionGaurdJustReachedDel before;
 			do
 			{
-				visionGaurdJustReachedDel2 = visionGaurdJustReachedDel;
-				visionGaurdJustReachedDel = System.Threading.Interlocked.CompareExchange<VisionGaurdJustReachedDel>(ref VisionGaurdAI.vgJustReachedHandlers, (VisionGaurdJustReachedDel)System.Delegate.Combine(visionGaurdJustReachedDel2, value), visionGaurdJustReachedDel);
+				before = current;
+				current = System.Threading.Interlocked.CompareExchange<VisionGaurdJustReachedDel>(ref VisionGaurdAI.vgJustReachedHandlers, (VisionGaurdJustReachedDel)System.Delegate.Combine(before, value), current);
 			}
-			while (visionGaurdJustReachedDel != visionGaurdJustReachedDel2);
+			while (current != before);
 		}
 		remove
 		{
-			VisionGaurdJustReachedDel visionGaurdJustReachedDel = VisionGaurdAI.vgJustReachedHandlers;
-			VisionGaurdJustReachedDel visionGaurdJustReachedDel2;
+			VisionGaurdJustReachedDel current = VisionGaurdAI.vgJustReachedHandlers;
+			VisionGaurdJustReachedDel before;
 			do
 			{
-				visionGaurdJustReachedDel2 =visionGaurdJustReachedDel;			
-				visionGaurdJustReachedDel = System.Threading.Interlocked.CompareExchange<VisionGaurdJustReachedDel>(ref VisionGaurdAI.vgJustReachedHandlers, (VisionGaurdJustReachedDel)System.Delegate.Remove(visionGaurdJustReachedDel2, value), visionGaurdJustReachedDel);
+				before =current;			
+				current = System.Threading.Interlocked.CompareExchange<VisionGaurdJustReachedDel>(ref VisionGaurdAI.vgJustReachedHandlers, (VisionGaurdJustReachedDel)System.Delegate.Remove(before, value), current);
 			}
-			while (visionGaurdJustReachedDel != visionGaurdJustReachedDel2);
+			while (current != before);
 		}
 	}
 

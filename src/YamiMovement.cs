@@ -158,15 +158,15 @@ public class YamiMovement : MonoBehaviour
             }
             else if (Physics.Raycast(transform.position, Dir, out hit2, 1.5f, LayerMaskk))
             {
-                Vector3 namo = hit2.collider.gameObject.transform.position - transform.position;
-                transform.rotation = Quaternion.LookRotation(namo);
+                Vector3 LookDir = hit2.collider.gameObject.transform.position - transform.position;
+                transform.rotation = Quaternion.LookRotation(LookDir);
                 animator.SetTrigger("InvalidMove");
             }
         }
         else if (Physics.Raycast(transform.position, Dir, out hit2, 1.5f, LayerMaskk))
         {
-            Vector3 namo = hit2.collider.gameObject.transform.position - transform.position;
-            transform.rotation = Quaternion.LookRotation(namo);
+            Vector3 LookDir = hit2.collider.gameObject.transform.position - transform.position;
+            transform.rotation = Quaternion.LookRotation(LookDir);
             animator.SetTrigger("InvalidMove");
         }
     }
@@ -207,16 +207,16 @@ public class YamiMovement : MonoBehaviour
     void DetectForCurrNode()
     {
         // Buffer of 3 caps the overlaps found; only the first is used to snap Yami onto the node.
-        Collider[] colliss = new Collider[3];
-        int CollInNum = Physics.OverlapSphereNonAlloc(transform.position, 0.5f, colliss, TapRayCastLayerMask);
+        Collider[] hitCols = new Collider[3];
+        int numHits = Physics.OverlapSphereNonAlloc(transform.position, 0.5f, hitCols, TapRayCastLayerMask);
 
-        if (CollInNum > 0)
+        if (numHits > 0)
         {
-            Vector3 namo = colliss[0].transform.position - transform.position;
-            transform.rotation = Quaternion.LookRotation(namo);
+            Vector3 Direction = hitCols[0].transform.position - transform.position;
+            transform.rotation = Quaternion.LookRotation(Direction);
             // Overrides the look rotation just set, keeping the heading from the last walk.
             transform.eulerAngles = new Vector3(0, CurrRot_Y, 0);
-            transform.position = colliss[0].gameObject.transform.position;
+            transform.position = hitCols[0].gameObject.transform.position;
             GetComponent<NodeSelector>().RayCastAllDir();
         }
     }
@@ -301,8 +301,8 @@ public class YamiMovement : MonoBehaviour
         {
             return;
         }
-        Vector3 namo = TargetObj.transform.position - transform.position;
-        transform.rotation = Quaternion.LookRotation(namo);
+        Vector3 Direction = TargetObj.transform.position - transform.position;
+        transform.rotation = Quaternion.LookRotation(Direction);
         CurrRot_Y = transform.eulerAngles.y;
 
         // An opponent straight ahead is attacked in place of walking, so the camera and walk are
@@ -548,8 +548,8 @@ public class YamiMovement : MonoBehaviour
 
     public void CollResponse(GameObject Enemy)
     {
-        Vector3 namo = Enemy.transform.position - transform.position;
-        transform.rotation = Quaternion.LookRotation(namo);
+        Vector3 Direction = Enemy.transform.position - transform.position;
+        transform.rotation = Quaternion.LookRotation(Direction);
         animator.SetTrigger("StaticColliResp");
 
     }
