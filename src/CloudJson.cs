@@ -39,9 +39,9 @@ public class CloudJson : MonoBehaviour {
     {
         GenerateJson();
 
-        long date = 20000;
-        string Desc = "Kaabil";
-        string username = "Modified data at: " + System.DateTime.Now.ToString("MM/dd/yyyy H:mm:ss");
+        long playedTimeToSet = 20000;
+        string titleToSet = "Kaabil";
+        string descriptionToSet = "Modified data at: " + System.DateTime.Now.ToString("MM/dd/yyyy H:mm:ss");
     }
        
     public void DecodeJsonDataFromCloud(string JsonFromCloud)

@@ -32,10 +32,10 @@ public class ContestChecker : MonoBehaviour {
 
     IEnumerator FinishDownload(string url)
     {
-        WWW hs_get = new WWW(url);
-        yield return hs_get;
+        WWW www = new WWW(url);
+        yield return www;
         // A failed download keeps the flag stored before.
-        if (hs_get.error != null)
+        if (www.error != null)
         {
             yield break;
         }
@@ -43,7 +43,7 @@ public class ContestChecker : MonoBehaviour {
         XmlDocument doc = new XmlDocument();
         // A null resolver keeps the parser from fetching external DTDs or entities.
         doc.XmlResolver = null;
-        doc.LoadXml(hs_get.text);
+        doc.LoadXml(www.text);
         xmldoc = doc;
 
         DataFrmXml[0] = xmldoc.ChildNodes[0].ChildNodes[0].ChildNodes[1].InnerXml.Trim();

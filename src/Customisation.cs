@@ -189,7 +189,7 @@ public class Customisation : MonoBehaviour {
 
         int MatNum = 0;
         int WithMatNum = 0;
-        int buttonNum = 0;
+        int SlotEquipped = 0;
         string StrPref = string.Empty;
 
         // Slot codes match SelectObjToChange. For 2, 3, 4, 5 and 0 this reads the ownership flag
@@ -240,11 +240,11 @@ public class Customisation : MonoBehaviour {
         }
 
 
-        // buttonNum is 1 only when some item in this slot is equipped, so the equipped test below
-        // cannot match when nothing is worn.
+        // SlotEquipped is 1 only when some item in this slot is equipped, so the equipped test
+        // below cannot match when nothing is worn.
         if (WithMatNum >= 0)
         {
-            buttonNum = 1;
+            SlotEquipped = 1;
         }
 
 
@@ -262,11 +262,11 @@ public class Customisation : MonoBehaviour {
 				if (MatNum == 1)
 				{
 					this.TextureButtons[i].transform.GetChild(1).GetChild(0).gameObject.SetActive(false);
-					if (WithMatNum == Count && buttonNum == 1)
+					if (WithMatNum == Count && SlotEquipped == 1)
 					{
 						this.TextureButtons[i].transform.GetChild(1).GetComponent<Image>().sprite = this.EqippedSpr;
 					}
-					else if (WithMatNum != Count || buttonNum != 1)
+					else if (WithMatNum != Count || SlotEquipped != 1)
 					{
 						// A first tap after buying moves the button from BuySpr to UnlockedSpr
 						// without equipping the item.
@@ -678,11 +678,11 @@ public class Customisation : MonoBehaviour {
     /// This overload only highlights one button of any array. Unlike the Count overload, it does
     /// not read or write prefs.
     /// </summary>
-    public void ScaleSelectedObj(Button[] Objects, int MaxValue)
+    public void ScaleSelectedObj(Button[] Objects, int SelectedIndex)
     {
         for (int i = 0; i < Objects.Length; i++)
         {
-            if (i == MaxValue)
+            if (i == SelectedIndex)
             {
                 iTween.ScaleTo(Objects[i].gameObject, new Vector3(0.8f, 0.8f, 0.8f), 0.5f);
                 Objects[i].GetComponent<Image>().color = Color.white;

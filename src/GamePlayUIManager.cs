@@ -156,7 +156,7 @@ public class GamePlayUIManager : MonoBehaviour
 			CharacterSwitch_GP.SetActive(false);
 		}
 
-        ObjectivePopup.transform.GetChild(0).GetChild(2).GetComponent<Text>().text = TextForCharacter(CurrentLevel - 1).ToString();
+        ObjectivePopup.transform.GetChild(0).GetChild(2).GetComponent<Text>().text = TextForCharacter(CurrentLevel - 1);
 
         UpdateTokensCount();
         UpdateEnergyBar(EnergyBarValue);

@@ -415,8 +415,8 @@ public class SelectionScript : MonoBehaviour
             else
             {
                 // On the first tick with no start time, this stores the current time, with
-                // ToBinary, as a string. Line 312 reads it back with FromBinary, so both must use
-                // the same encoding.
+                // ToBinary, as a string. The branch above reads it back with FromBinary, so both
+                // must use the same encoding.
                 PlayerPrefs.SetString("sysString", System.DateTime.Now.ToBinary().ToString()); ;
             }
 
@@ -724,7 +724,7 @@ public class SelectionScript : MonoBehaviour
     /// The fade runs before the wait, so the scene loads about 1 s after the fade starts.
     /// WaitForSeconds uses scaled time.
     /// </summary>
-    IEnumerator LoadScenes(string SceneNo)
+    IEnumerator LoadScenes(string SceneName)
     {
         if (Fading.F_instance != null)
         {
@@ -732,6 +732,6 @@ public class SelectionScript : MonoBehaviour
             Fading.F_instance.StartFadeInAndOut();
         }
         yield return new WaitForSeconds(1f);
-        SceneManager.LoadScene(SceneNo);
+        SceneManager.LoadScene(SceneName);
     }
 }

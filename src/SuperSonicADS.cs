@@ -13,7 +13,7 @@ public class SuperSonicADS : MonoBehaviour
     public static SuperSonicADS Instance;
     public bool VideoForTokens;
     public bool VideoForEnergy;
-    private DateTime CurrentTime;
+    private DateTime LastInterstitialTime;
     private String appKey;
        void Awake()
         {
@@ -35,7 +35,7 @@ public class SuperSonicADS : MonoBehaviour
    
         // Set two minutes in the past so the first level-fail interstitial passes the two-minute
         // check at once.
-        CurrentTime = DateTime.Now.Subtract(new TimeSpan(0, 2, 0));
+        LastInterstitialTime = DateTime.Now.Subtract(new TimeSpan(0, 2, 0));
         VideoForTokens = false;
         VideoForEnergy = false;
         // The same device id is used as the user id for both rewarded and interstitial init.
@@ -146,16 +146,16 @@ public class SuperSonicADS : MonoBehaviour
             {
                 // Throttle: at most one level-fail interstitial per two minutes. For example, a
                 // fail at 1.5 minutes after the last shown ad does nothing.
-                TimeSpan TS = DateTime.Now.Subtract(CurrentTime);
+                TimeSpan TS = DateTime.Now.Subtract(LastInterstitialTime);
                 if (TS.TotalMinutes >= 2)
                 {
                     // TS.Minutes is only the minutes component, not the total elapsed time.
-                    print("CurrentTime....." + CurrentTime + "difference....." + TS.Minutes);
+                    print("LastInterstitialTime....." + LastInterstitialTime + "difference....." + TS.Minutes);
                     if (Supersonic.Agent.isInterstitialReady())
                     {
                         // The timer restarts only when an ad is actually shown, so a not-ready
                         // attempt does not extend the wait.
-                        CurrentTime = DateTime.Now;
+                        LastInterstitialTime = DateTime.Now;
                         Supersonic.Agent.showInterstitial();
                         Supersonic.Agent.loadInterstitial();
                     }

@@ -70,23 +70,23 @@ public class TriviaManager : MonoBehaviour
 	public void ShowQues()
 	{
 		DeactiveHiglight();
-		//get count
-		int Count = GetCurrQueNo();
+		//get current question
+		int CurrQue = GetCurrQueNo();
         // Indexes above 9 show nothing. TriviaQue needs at least ten entries, or this indexing
         // throws.
-        if (Count > 9)
+        if (CurrQue > 9)
             return;
         if (GetCurrQueNo() != 10)
         {
             // The counter is 1-based, e.g. index 3 shows "4/10".
-            NumOfQuestions.text = (Count+1).ToString() + "/10";
+            NumOfQuestions.text = (CurrQue+1).ToString() + "/10";
         }
         //alter text
-        UI_Questions.text = TriviaQue[Count].Que;
-		UI_Options_0.text = TriviaQue[Count].Option_0;
-		UI_Options_1.text = TriviaQue[Count].Option_1;
-		UI_Options_2.text = TriviaQue[Count].Option_2;
-		UI_Options_3.text = TriviaQue[Count].Option_3;
+        UI_Questions.text = TriviaQue[CurrQue].Que;
+		UI_Options_0.text = TriviaQue[CurrQue].Option_0;
+		UI_Options_1.text = TriviaQue[CurrQue].Option_1;
+		UI_Options_2.text = TriviaQue[CurrQue].Option_2;
+		UI_Options_3.text = TriviaQue[CurrQue].Option_3;
 	}
 
 	//Option 1 of current question

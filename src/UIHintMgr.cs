@@ -21,7 +21,7 @@ public class UIHintMgr : MonoBehaviour
     public bool PlayerMove;
     public int TotalHint;
     int OneHintReq_Tokens = 15;
-    bool flag ,flag2, SufficientTokens;
+    bool MovingDoneSent ,flag2, SufficientTokens;
     int TotalTokens;
     void Start()
     {
@@ -143,16 +143,16 @@ public class UIHintMgr : MonoBehaviour
         PlayerMove = value;
         if (value)
         {
-            // Calls MovingDone once per movement. flag is reset when the player stops.
-            if (HintGeneration.instance != null && !flag)
+            // Calls MovingDone once per movement. MovingDoneSent is reset when the player stops.
+            if (HintGeneration.instance != null && !MovingDoneSent)
             {
-                flag = true;
+                MovingDoneSent = true;
                 HintGeneration.instance.MovingDone();
             }
         }
         else
         {
-            flag = false;
+            MovingDoneSent = false;
         }
     }
 
