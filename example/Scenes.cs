@@ -227,8 +227,8 @@ public static class Scenes
         menu.CustomisationPanel_M = shop;
         menu.StorePanel_M = shop;
         Btn("CustomisationBack", shop.transform, menu.CustomisToMenu);
-        Customisation sydetro = Screen("SydetroCustom", shop.transform, false, menu);
-        Customisation yami = Screen("YamiCustom", shop.transform, true, menu);
+        Customisation sydetro = OutfitScreen("SydetroCustom", shop.transform, false, menu);
+        Customisation yami = OutfitScreen("YamiCustom", shop.transform, true, menu);
         yami.gameObject.SetActive(false);
         foreach (Customisation c in new[] { sydetro, yami })
         {
@@ -282,7 +282,7 @@ public static class Scenes
     }
 
     /// <summary>One character's outfit screen: its item buttons (child 0) and slot picker (child 1).</summary>
-    static Customisation Screen(string name, Transform parent, bool isYami, Menu menu)
+    static Customisation OutfitScreen(string name, Transform parent, bool isYami, Menu menu)
     {
         GameObject go = Ui(name, parent);
         Customisation c = go.AddComponent<Customisation>();

@@ -79,7 +79,7 @@ public class MenuTests : GameTest
         Host.Drag(pages.gameObject, new Vector2(-60, 0), new Vector2(-50, 0));
         Host.Run(2);
         Assert.Equal(2, pages.CurrentObj);
-        Assert.Equal(pages.Positions[2], ((RectTransform)pages.GetComponent<ScrollRect>().content).anchoredPosition);
+        Assert.Equal(pages.Positions[2], pages.GetComponent<ScrollRect>().content.anchoredPosition);
         Assert.True(Host.Click("MoreGamesBack"));
         Assert.Equal(Menu.PageStatus.Menu, Menu.InPage);
         NoErrors();
@@ -132,7 +132,7 @@ public class MenuTests : GameTest
         Host.Run(1);
         Assert.Equal(2, Sydetro.MatToChange);
         Host.Drag(picker.gameObject, new Vector2(40, 0));
-        Assert.Equal(0f, ((RectTransform)picker.GetComponent<ScrollRect>().content).anchoredPosition.x);
+        Assert.Equal(0f, picker.GetComponent<ScrollRect>().content.anchoredPosition.x);
         Assert.Same(Sydetro.WatchSpr[0], Sydetro.TextureButtons[0].transform.GetChild(0).GetComponent<Image>().sprite);
 
         var right = new Vector2[100];

@@ -54,7 +54,7 @@ namespace UnityEngine
             public bool done;
             public int frame;
             public float resumeAt;
-            public object other;
+            public object awaited;
             internal Wait wait;
             public bool Contains(IEnumerator e) => stack.Contains(e);
         }
@@ -842,13 +842,13 @@ namespace UnityEngine
                         return;
                     case WWW web:
                         r.wait = Wait.Web;
-                        r.other = web;
+                        r.awaited = web;
                         return;
                     case Coroutine c:
                         if (c.done)
                             continue;
                         r.wait = Wait.Routine;
-                        r.other = c;
+                        r.awaited = c;
                         return;
                     case IEnumerator nested:
                         r.stack.Push(nested);
@@ -883,11 +883,11 @@ namespace UnityEngine
                         ready = Time.frameCount > r.frame && Time.time >= r.resumeAt;
                         break;
                     case Wait.Web:
-                        ((WWW)r.other).WaitDone();
+                        ((WWW)r.awaited).WaitDone();
                         ready = true;
                         break;
                     case Wait.Routine:
-                        ready = ((Coroutine)r.other).done;
+                        ready = ((Coroutine)r.awaited).done;
                         break;
                     default:
                         ready = true;
